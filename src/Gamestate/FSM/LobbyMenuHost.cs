@@ -1,0 +1,289 @@
+using BrimeRio.Networking;
+using BrimeRio.Networking.Packets;
+using BrimeRio.UI;
+using BrimeRio.Managers;
+using BrimeRio.Steam;
+
+using Microsoft.Xna.Framework;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace BrimeRio.Gamestate.FSM
+{
+    public class LobbyMenuHost : LobbyMenuClient
+    {
+        #region Private Vars
+        public Server svrHost;
+        Dictionary<Connection<GamePackets>, ulong> PlayerConn;
+        public Connection<GamePackets> Hoster;
+        private Thread thread;
+        private Timer CountDown;
+        private int Max = 3;
+        private bool WasRunning;
+        #endregion
+        #region Overrides
+        public override void OnActivate()
+        {
+            if (svrHost != null && !svrHost.IsOpen)
+                svrHost.ToggleOpen();
+            this.IsHost = true;
+            this.HostIP = "localhost";
+            Timer.Create(-1, 1f, SendPing);
+            PlayerConn = new Dictionary<Connection<GamePackets>, ulong>();
+            base.OnActivate();
+            thread = new Thread(ServerStart);
+            thread.Start();
+        }
+        /// <summary>
+        /// Sweet server Goodness!
+        /// </summary>
+        public void ServerStart()
+        {
+            svrHost = new Server();
+            svrHost.OnConnect += svrHost_OnConnect;
+            try
+            {
+                svrHost.Start();
+            }
+            catch
+            {
+                svrHost.Stop("Server ShutDown!");
+                G.stateMgr.FSMTransist<MainMenu>();
+            }
+        }
+        private void svrHost_OnConnect(Connection<GamePackets> conn)
+        {
+            conn.OnConnect += () => PlayerOnConnect(conn);
+            conn.OnDisconnect += (Msg) => PlayerOnDisconnect(conn, Msg);
+            conn.OnPacket += (packet) =>
+                PlayerOnPacket(conn, packet);
+        }
+        private void PlayerOnConnect(Connection<GamePackets> conn)
+        {
+            bool CanConnect = false;
+            for (int i = 0; i < Players.Length; i++)
+            {
+                if (Players[i] == null)
+                {
+                    CanConnect = true;
+                    break;
+                }
+            }
+            if (!CanConnect)
+                conn.Disconnect("Lobby is full.");
+            for (int i = 0; i < Players.Length; i++)
+            {
+                if (Players[i] != null)
+                    conn.SendPacket(new PlayerJoin() { ID = Players[i].ID, Ready=Players[i].IsReady }, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+            }
+
+        }
+        private void PlayerOnDisconnect(Connection<GamePackets> conn, string Msg)
+        {
+            if (PlayerConn.ContainsKey(conn))
+            {
+                ChatPackage icst = new ChatPackage();
+                icst.Chat = "A Player Left the game!";
+                icst.ID = 0;
+                icst.R = 255;
+                icst.G = 0;
+                icst.B = 0;
+                PlayerLeave pl = new PlayerLeave() {  ID = PlayerConn[conn] };
+                PlayerConn.Remove(conn);
+                foreach (var playerID in PlayerConn.Keys)
+                {
+                    playerID.SendPacket(pl, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                    playerID.SendPacket(icst, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                }
+            }
+        }
+        public void PlayerOnPacket(Connection<GamePackets> conn, BasePacket packet)
+        {
+            if (packet is PlayerJoin)
+            {
+                PlayerJoin pl = packet as PlayerJoin;
+                if (PlayerConn.ContainsKey(conn))
+                    return;
+                if (PlayerConn.ContainsValue(pl.ID))
+                {
+                    conn.Disconnect("User with this id already is in the lobby!");
+                    return;
+                }
+                for (int i = 0; i < Players.Length; i++)
+                {
+                    if (Players[i] != null && Players[i].ID == pl.ID)
+                    {
+                        conn.Disconnect("User with this id already is in the lobby!");
+                        return;
+                    }
+                }
+                if (pl.ID == 0)
+                {
+                    conn.Disconnect("Invalid steam id!");
+                    return;
+                }
+                PlayerConn.Add(conn, pl.ID);
+                if (pl.ID == SteamStart.SteamID)
+                    Hoster = conn;
+                foreach (var playerID in PlayerConn.Keys)
+                    playerID.SendPacket(packet, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+            }
+            if(packet is SyncSeed)
+            {
+                foreach (var playerID in PlayerConn.Keys)
+                    playerID.SendPacket(packet, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+            }
+            if (packet is ChatPackage)
+            {
+                ChatPackage p = packet as ChatPackage;
+                foreach (var playerID in PlayerConn.Keys)
+                    playerID.SendPacket(packet, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+            }
+            if(packet is PlayerReady)
+            {
+                PlayerReady p = packet as PlayerReady;
+                ulong senderID;
+                if (!PlayerConn.TryGetValue(conn, out senderID) || senderID != p.ID)
+                    return;
+                ChatPackage cs = new ChatPackage();
+                foreach(var playerID in PlayerConn.Keys)
+                {
+                    if(playerID != Hoster)
+                        playerID.SendPacket(packet, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                }
+
+
+                bool startCount = true;
+                for(int i = 0; i < Players.Length; i++)
+                {
+                    if (Players[i] != null)
+                    {
+                        if (Players[i].ID == p.ID)
+                        {
+                            Players[i].IsReady = p.Ready;
+                        }
+                        if (!Players[i].IsReady)
+                            startCount = false;
+                    }
+                }
+                if (startCount)
+                {
+                    if (CountDown != null)
+                        CountDown.Stop();
+                    CountDown = Timer.Create(-1, 1f, CountDow);
+                    WasRunning = true;
+                } else if(WasRunning)
+                {
+                    Max = 3;
+                    cs = new ChatPackage();
+                    cs.Chat = "Game Start Canceled!";
+                    cs.ID = 0;
+                    cs.R = 90;
+                    cs.G = 90;
+                    cs.B = 90;
+                    foreach (var playerID in PlayerConn.Keys)
+                        playerID.SendPacket(cs, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                    CountDown.Stop();
+                    WasRunning = false;
+
+                }
+                UpdatePlayerReady();
+            }
+        }
+        private void CountDow()
+        {
+            if (Max > 0)
+            {
+                ChatPackage cs = new ChatPackage();
+                cs.Chat = "Starting Game in " + Max + " seconds!";
+                cs.ID = 0;
+                cs.R = 255;
+                cs.G = 155;
+                cs.B = 0;
+                this.Max--;
+                foreach (var playerID in PlayerConn.Keys)
+                {
+                    playerID.SendPacket(cs , Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                }
+            }
+            else if (Max <= 0)
+            {
+                Max = 3;
+                CountDown.Stop();
+                SendStart();
+
+
+            }
+        }
+        public void SendStart()
+        {
+            if (svrHost != null && svrHost.IsOpen)
+                svrHost.ToggleOpen();
+            IsLaunching = true;
+            IngameHost host = G.stateMgr.Get<IngameHost>();
+            host.svrHost = svrHost;
+            host.PlayerConn = PlayerConn;
+            host.GameClient = GameClient;
+            host.GameClient.OnDisconnect += host.GameClient_OnDisconnect;
+            host.GameClient.OnPacket += host.GameClient_OnPacket;
+            foreach (var conn in host.PlayerConn.Keys)
+            {
+                conn.ClearEvents();
+                conn.OnDisconnect += (Msg) => host.PlayerOnDisconnect(conn, Msg);
+                conn.OnPacket += (packet) => host.PlayerOnPacket(conn, packet);
+            }
+            foreach (var playerID in PlayerConn.Keys)
+            {
+                foreach (var plID in PlayerConn.Keys)
+                {
+                    LaunchGame lunch = new LaunchGame();
+                    plID.SendPacket(lunch, Lidgren.Network.NetDeliveryMethod.Unreliable);
+                }
+            }
+            svrHost.OnConnect -= svrHost_OnConnect;
+        }
+
+        /// <summary>
+        /// Kills the sweet server.
+        /// </summary>
+        public override void OnDeactivate()
+        {
+            if (svrHost != null)
+            {
+                svrHost.OnConnect -= svrHost_OnConnect;
+                if(!IsLaunching)
+                    svrHost.Stop("Server ShutDown!");
+                svrHost = null;
+            }
+            base.OnDeactivate();
+        }
+        public void SendPing()
+        {
+            foreach (var playerID in PlayerConn.Keys)
+            {
+                foreach (var plID in PlayerConn.Keys)
+                {
+                    PingPacket pn = new PingPacket();
+                    pn.ID = PlayerConn[playerID];
+                    pn.Ms = (byte)MathHelper.Clamp((int)Math.Round((playerID.GetAverageRoundtripTime() * 1000.0f), 0), 0, 255);
+                    plID.SendPacket(pn, Lidgren.Network.NetDeliveryMethod.Unreliable);
+                }
+            }
+        }
+        public override void Think(float delta)
+        {
+            base.Think(delta);
+
+            if (thread != null && !thread.IsAlive)
+            {
+                this.ShowMenu();
+                this.ConnectToServer();
+                thread = null;
+            }
+            if(svrHost != null)
+                svrHost.Update();
+        }
+        #endregion
+    }
+}
