@@ -112,5 +112,8 @@ namespace BrimeRio
         dmPeaks = 0,
         dmAutoCorrelation = 1
     }
+    public enum TCallbackMessage : int
+    {
+    }
     public delegate int TCallbackFunc(uint objptr, int user_data, TCallbackMessage msg, uint param1, uint param2);
 }

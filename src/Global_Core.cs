@@ -16,7 +16,6 @@ using Steam4NET;
 
 using BrimeRio.Steam;
 using BrimeRio.Networking.Packets;
-using BrimeRio.Statemanagement;
 using BrimeRio.Networking;
 
 namespace BrimeRio

@@ -4,7 +4,7 @@ namespace BrimeRio
 {
     public static class MemoryHelper
     {
-        public static byte[] ExtractData(Stream strm, bool close)
+        public static byte[] ExtractData(Stream strm, bool close = false)
         {
             byte[] newData = new byte[strm.Length];
             strm.Seek(0, SeekOrigin.Begin);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework.Graphics;
-using BrimeRio.Entities.Models;
 
 namespace BrimeRio.Managers
 {

@@ -10,7 +10,7 @@ namespace BrimeRio.Managers
         public static List<Announce> Announcements = new List<Announce>();
         public static Announce Announc;
 
-        public static void AddAnnnouncement(string Message, string Icon, float Time)
+        public static void AddAnnnouncement(string Message, string Icon, float Time = 2f)
         {
             Announcements.Add(new Announce(Message, Icon, Time));
             if (Announc == null)

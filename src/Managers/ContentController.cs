@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Extension;
-using GameCore;
+using static BrimeRio.GameCore;
 
 namespace BrimeRio.Managers
 {

@@ -4,6 +4,20 @@ using Microsoft.Xna.Framework.Input;
 
 namespace BrimeRio.Managers
 {
+    public enum MouseButtons
+    {
+        None,
+        LeftButton,
+        RightButton,
+        MiddleButton
+    }
+
+    public delegate void MousePress(MouseButtons button);
+    public delegate void MouseRelease(MouseButtons button);
+    public delegate void ScrollWheel(float delta);
+    public delegate void KeyPress(Keys key);
+    public delegate void KeyRelease(Keys key);
+
     public class InputController
     {
         // Normal mouse press

@@ -21,7 +21,7 @@ namespace BrimeRio.Managers
             if (!Instant) { Emiters.Add(new Emiter(Set, T, Pos, Quantity, Nam, Instant, IsCamera, Spec)); } else { Emiters.Add(new Emiter(Set, T, Pos, Quantity, Emiters.Count.ToString(), Instant, IsCamera, Spec)); }
         }
 
-        public static void AddEmiter(string Nam, Particle.Settings Set, Texture2D T, Vector2 Pos, float Quantity, bool Instant, bool IsCamera, string Spec)
+        public static void AddEmiter(string Nam, Particle.Settings Set, Texture2D T, Vector2 Pos, float Quantity, bool Instant, bool IsCamera = true, string Spec = "")
         {
             if (Set == null) { Set = DefaultSettings; }
             Tt = new List<Texture2D>();

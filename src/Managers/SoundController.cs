@@ -76,7 +76,7 @@ namespace BrimeRio.Managers
             Content.Name = Sound;
             Sounds.Add(Content);
         }
-        public SoundEffectInstance PlaySound(string Name, bool loop, bool IsMinigame)
+        public SoundEffectInstance PlaySound(string Name, bool loop = false, bool IsMinigame = false)
         {
             if(GetSound(Name) == null)
             {
@@ -90,7 +90,7 @@ namespace BrimeRio.Managers
             return bang;
         }
 
-        public SoundEffectInstance PlaySound(string Name, bool loop, float Volume, bool IsMinigame)
+        public SoundEffectInstance PlaySound(string Name, bool loop, float Volume, bool IsMinigame = false)
         {
             if (GetSound(Name) == null)
             {

@@ -6,7 +6,6 @@ using BrimeRio.Managers;
 using BrimeRio.Networking;
 using BrimeRio.Networking.Packets;
 using BrimeRio.Settings;
-using BrimeRio.SteamTransform;
 using BrimeRio.Steam;
 using BrimeRio.Entities;
 using BrimeRio.UI;
@@ -32,7 +31,7 @@ namespace BrimeRio.MiniGames
         private bool HasTicked = false;
         public BaseMinigame() { }
 
-        public virtual void StartMinigame(String I, String Ti, String Aut, String F)
+        public virtual void StartMinigame(String I, String Ti, String Aut, String F = "Intro")
         {
             Tit = Ti;
             Auth = Aut;
@@ -109,7 +108,7 @@ namespace BrimeRio.MiniGames
             }
             GameCore.Core.sndMgr.PlaySound("freeze", false,0.2f, true);
         }
-        public virtual void ApplyWinning(Player ply, bool HasWon,bool IsChat)
+        public virtual void ApplyWinning(Player ply, bool HasWon,bool IsChat = false)
         {
 
             if (!Global_Core.IsHosting)

@@ -1,4 +1,3 @@
-using System.Runtime.Remoting.Channels;
 using BrimeRio.Entities;
 using BrimeRio.Managers;
 using BrimeRio.Networking.Packets;

@@ -1,5 +1,4 @@
 using BrimeRio.Entities;
-using System.Runtime.Remoting.Channels;
 using BrimeRio.Managers;
 using BrimeRio.Networking.Packets;
 using BrimeRio.UI;

@@ -4,7 +4,6 @@ using BrimeRio.Managers;
 using Microsoft.Xna.Framework.Graphics;
 using BrimeRio.Settings;
 using BrimeRio.Networking.Packets;
-using BrimeRio.SteamTransform;
 using BrimeRio.Steam;
 
 namespace BrimeRio.MiniGames

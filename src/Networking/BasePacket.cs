@@ -13,6 +13,15 @@ using System.Reflection;
 namespace BrimeRio.Networking
 {
     /// <summary>
+    /// A type that writes and reads itself inside a packet.
+    /// </summary>
+    public interface INetworkable
+    {
+        void ToPacket(BinaryWriter writer);
+        void FromPacket(BinaryReader reader);
+    }
+
+    /// <summary>
     /// A base packet which contains information abot serialising and deserialising the packet when sending and recieving.
     /// </summary>
     public abstract class BasePacket

@@ -31,7 +31,7 @@ namespace BrimeRio.Networking
         }
         public System.Net.IPEndPoint GetEndpoint()
         {
-            return conn.RemoteEndpoint;
+            return conn.RemoteEndPoint;
         }
 
         public void ClearEvents()

@@ -17,6 +17,10 @@ using BrimeRio.Managers;
 
 namespace BrimeRio.UI
 {
+    public delegate void Press(Button sender, MouseButtons button);
+    public delegate void Release(Button sender, MouseButtons button);
+    public delegate void Pressing(Base sender);
+
     public class Button : Panel
     {
         public event Press Pressed;
@@ -119,7 +123,7 @@ namespace BrimeRio.UI
                 // every accepted press.
                 if (_URL != "")
                 {
-                    Process.Start(_URL);
+                    Process.Start(new ProcessStartInfo(_URL) { UseShellExecute = true });
                 }
             }
         }

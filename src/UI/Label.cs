@@ -8,6 +8,20 @@ using Microsoft.Xna.Framework.Content;
 
 namespace BrimeRio.UI
 {
+    // Render centres on CenterH and CenterV; the other members place nothing of their own
+    [System.Flags]
+    public enum Alignment
+    {
+        Left = 0,
+        CenterH = 1,
+        CenterV = 2,
+        Bottom = 4,
+        CenterX = CenterH,
+        BottomLeft = Bottom | Left,
+        CENTER = CenterH | CenterV,
+        CenterMiddle = CenterH | CenterV
+    }
+
     public class Label : Base
     {
         private string _Text;
@@ -31,7 +45,7 @@ namespace BrimeRio.UI
             _Font = G.Content.Load<SpriteFont>("Fonts/" + Font);
         }
 
-        public void SetFont(string Font, bool TemP)
+        public void SetFont(string Font, bool TemP = false)
         {
             if(TemP)
             _Font = Global_Core.Temp_content.Load<SpriteFont>("Fonts/" + Font);

@@ -4,6 +4,8 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace BrimeRio.UI
 {
+    public delegate void LoadDone();
+
     public class Loadbar : Base
     {
         // Width in pixels of the filled part of the bar

@@ -11,7 +11,6 @@ using BrimeRio.MiniGames;
 using Lidgren.Network;
 using BrimeRio.Steam;
 using Microsoft.Xna.Framework.Input;
-using BrimeRio.Entities.Projectile;
 using BrimeRio.UI;
 using System.Linq.Expressions;
 using BrimeRio.Entities.Destroyable;

@@ -11,9 +11,6 @@ using Lidgren.Network;
 using BrimeRio.Networking.Packets;
 using BrimeRio.UI;
 using BrimeRio.MiniGames;
-using BrimeRio.MiniGames.Games;
-using BrimeRio.MiniGames.Games.StartUp;
-using BrimeRio.MiniGames.Games.StartUp.FiringRange;
 namespace BrimeRio.Gamestate.FSM
 {
     // Called when starting as Server.

@@ -1,4 +1,5 @@
 using BrimeRio.Steam;
+using BrimeRio.Settings;
 using System;
 using System.IO;
 using Microsoft.Xna.Framework;

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
 
@@ -15,7 +14,6 @@ using BrimeRio;
 using BrimeRio.Managers;
 using BrimeRio.UI;
 using BrimeRio.Gamestate;
-using BrimeRio.Gamestate.SubState;
 using BrimeRio.Entities;
 using BrimeRio.Networking;
 

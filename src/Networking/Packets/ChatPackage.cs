@@ -2,7 +2,6 @@
  * A chat line: the sender's ID, the text, and the colour given as separate red, green and blue
  * bytes. There is no alpha byte, so any transparency is lost in transit.
  */
-using BrimeRio.Entities.NPCs;
 using BrimeRio.Networking;
 
 namespace BrimeRio.Networking.Packets

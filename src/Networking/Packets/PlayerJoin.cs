@@ -3,7 +3,6 @@
  * bytes and the bool 1.
  */
 using Lidgren.Network;
-using BrimeRio.Entities.NPCs;
 
 namespace BrimeRio.Networking.Packets
 {
