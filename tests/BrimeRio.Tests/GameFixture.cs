@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using BrimeRio.Gamestate.FSM;
 using BrimeRio.Managers;
 using BrimeRio.UI;
 using Microsoft.Xna.Framework.Input;
@@ -22,10 +23,17 @@ namespace BrimeRio.Tests
         private readonly ConcurrentQueue<Action> Work = new ConcurrentQueue<Action>();
         public GameCore Game;
 
+        // The test player is signed in to the Steam stand-in, whose chat is the game's standard input
+        public const ulong PlayerID = 76561198000000001;
+        public readonly ChatInput SteamChat = new ChatInput();
+
         public GameFixture()
         {
             Assembly.SetEntryAssembly(typeof(GameCore).Assembly);
             Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+            Environment.SetEnvironmentVariable("STEAM_USER_ID", PlayerID.ToString());
+            Environment.SetEnvironmentVariable("STEAM_USER_NAME", "Tester");
+            Console.SetIn(SteamChat);
             using (ManualResetEventSlim made = new ManualResetEventSlim())
             {
                 new Thread(() =>
@@ -163,9 +171,53 @@ namespace BrimeRio.Tests
             });
         }
 
+        /// <summary>
+        /// From the main menu: Play Multiplayer!, Host!, and on to the lobby.
+        /// </summary>
+        public void HostLobby()
+        {
+            Click("Play Multiplayer!");
+            Click("Host!");
+            RunUntil(() => FindButton("Ready!") != null && GameCore.Core.stateMgr.Get<LobbyMenuHost>().IsConnected);
+        }
+
+        /// <summary>
+        /// Hosts alone, gets ready and waits for the launch.
+        /// </summary>
+        public void HostGame()
+        {
+            HostLobby();
+            Click("Ready!");
+            RunUntil(() => Global_Core.INGAME && Global_Core.IsHosting, 10);
+        }
+
+        /// <summary>
+        /// Back to the main menu, as at a fresh start.
+        /// </summary>
+        public void MainMenu()
+        {
+            Do(() => GameCore.Core.stateMgr.FSMTransist<BrimeRio.Gamestate.MainMenu>());
+            RunUntil(() => FindButton("Play Multiplayer!") != null);
+        }
+
         public void Dispose()
         {
             Do(() => Game.Exit());
+        }
+    }
+
+    public class ChatInput : TextReader
+    {
+        private readonly BlockingCollection<string> Lines = new BlockingCollection<string>();
+
+        public void Say(string line)
+        {
+            Lines.Add(line);
+        }
+
+        public override string ReadLine()
+        {
+            return Lines.Take();
         }
     }
 
