@@ -162,7 +162,7 @@ namespace BrimeRio.UI
         }
         public void AddChat(string Cat , Color C)
         {
-            if (!(Chats.Count() > _Max))
+            if (Chats.Count() < _Max)
             {
                 Min++;
             }

@@ -137,7 +137,7 @@ namespace BrimeRio.Tests
         }
 
         /// <summary>
-        /// Presses and releases the button with that label, as a left click over it does.
+        /// Moves the mouse onto the button with that label, presses and releases the left button.
         /// </summary>
         public void Click(string label)
         {
@@ -145,16 +145,10 @@ namespace BrimeRio.Tests
             {
                 Button button = FindButton(label);
                 Assert.True(button != null, "no button " + label);
-                Raise(button, "Pressed");
-                Raise(button, "Released");
+                button.MakeMouseEnter();
+                button.MousePress(MouseButtons.LeftButton);
+                button.MouseRelease(MouseButtons.LeftButton);
             });
-        }
-
-        private static void Raise(Button button, string evt)
-        {
-            Delegate handler = (Delegate)typeof(Button).GetField(evt, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button);
-            if (handler != null)
-                handler.DynamicInvoke(button, MouseButtons.LeftButton);
         }
 
         /// <summary>
@@ -178,7 +172,7 @@ namespace BrimeRio.Tests
         {
             Click("Play Multiplayer!");
             Click("Host!");
-            RunUntil(() => FindButton("Ready!") != null && GameCore.Core.stateMgr.Get<LobbyMenuHost>().IsConnected);
+            RunUntil(() => FindButton("Ready!") != null && PlayerManager.LocalPlayer != null);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace BrimeRio.Gamestate.FSM
             // The first point at x -225 lies entirely left of the screen.
             YOUTUBE.SetSlide(new Vector2(-225, 450), new Vector2((Global_Core.ScrW() - 425) / 2, 450), Vector2.Zero, Vector2.Zero, 0.6f);
             YOUTUBE.SetLabel("Youtube", "ButtonFont", Color.Black, Alignment.CENTER);
-            YOUTUBE.SetURL("www.youtube.com/user/examplecreator");
+            YOUTUBE.SetURL("https://www.youtube.com/user/examplecreator");
 
             YOUTUBE.MouseEnter += (sender) =>
             {
@@ -100,7 +100,7 @@ namespace BrimeRio.Gamestate.FSM
             // The first point starts 212 pixels past the right edge.
             TWITTER.SetSlide(new Vector2(Global_Core.ScrW() + 212, 450), new Vector2(Global_Core.ScrW() / 2, 450), Vector2.Zero, Vector2.Zero, 0.6f);
             TWITTER.SetLabel("Twitter", "ButtonFont", Color.Black, Alignment.CENTER);
-            TWITTER.SetURL("www.twitter.com/examplecreator");
+            TWITTER.SetURL("https://www.twitter.com/examplecreator");
 
             TWITTER.MouseEnter += (sender) =>
             {
@@ -127,7 +127,7 @@ namespace BrimeRio.Gamestate.FSM
             // y 450, and its first point at y 850 is far below the screen.
             WEBSITE.SetSlide(new Vector2((Global_Core.ScrW() - 212) / 2, 850), new Vector2((Global_Core.ScrW() - 212) / 2, 400), Vector2.Zero, Vector2.Zero, 0.6f);
             WEBSITE.SetLabel("Website", "ButtonFont", Color.Black, Alignment.CENTER);
-            WEBSITE.SetURL("www.creator.example");
+            WEBSITE.SetURL("https://www.creator.example");
 
             WEBSITE.MouseEnter += (sender) =>
             {
