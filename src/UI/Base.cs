@@ -259,8 +259,8 @@ namespace BrimeRio.UI
 
         public bool IsVisible()
         {
-            if (_Parent != null)
-                return _Parent._Visible;
+            if (_Parent != null && !_Parent._Visible)
+                return false;
 
             return _Visible;
         }

@@ -190,7 +190,13 @@ namespace BrimeRio.Tests
         /// </summary>
         public void MainMenu()
         {
-            Do(() => GameCore.Core.stateMgr.FSMTransist<BrimeRio.Gamestate.MainMenu>());
+            Do(() =>
+            {
+                // A game has no way back to the menu but a lost connection: its server is stopped here
+                if (Global_Core.INGAME && Global_Core.IsHosting)
+                    Global_Core.GameServer.Stop();
+                GameCore.Core.stateMgr.FSMTransist<BrimeRio.Gamestate.MainMenu>();
+            });
             RunUntil(() => FindButton("Play Multiplayer!") != null);
         }
 

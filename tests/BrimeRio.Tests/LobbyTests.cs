@@ -1,10 +1,45 @@
+using System;
+using System.Collections.Generic;
 using BrimeRio.Gamestate.FSM;
 using BrimeRio.Managers;
+using BrimeRio.Networking;
+using BrimeRio.Networking.Packets;
 using BrimeRio.Steam;
+using BrimeRio.UI;
+using Lidgren.Network;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace BrimeRio.Tests
 {
+    /// <summary>
+    /// Another player's copy of the game, as far as the network sees it: it joins the lobby with its
+    /// Steam ID and keeps what it receives.
+    /// </summary>
+    public class OtherPlayer
+    {
+        public readonly ulong ID;
+        public readonly Client<GamePackets> Client;
+        public readonly List<BasePacket> Received = new List<BasePacket>();
+        public string Reason;
+
+        public OtherPlayer(ulong id)
+        {
+            ID = id;
+            Client = Client<GamePackets>.Connect("localhost", 31115, GameCore.Core.pkMgr, "SteamWare");
+            Client.OnConnect += () => Client.SendPacket(new PlayerJoin() { ID = ID });
+            Client.OnPacket += packet => Received.Add(packet);
+            Client.OnDisconnect += reason => Reason = reason;
+        }
+
+        public bool Got(Predicate<BasePacket> match)
+        {
+            Client.Update();
+            return Received.Exists(match);
+        }
+    }
+
     [Collection("Game")]
     public class LobbyTests
     {
@@ -16,19 +51,117 @@ namespace BrimeRio.Tests
             F.MainMenu();
         }
 
+        private LobbyMenuHost Lobby
+        {
+            get { return GameCore.Core.stateMgr.Get<LobbyMenuHost>(); }
+        }
+
+        private OtherPlayer Join(ulong id)
+        {
+            OtherPlayer other = null;
+            F.Do(() => other = new OtherPlayer(id));
+            F.RunUntil(() => other.Got(p => p is PlayerJoin && ((PlayerJoin)p).ID == id));
+            return other;
+        }
+
         [Fact]
         public void HostStartsTheServerAndShowsTheLobby()
         {
             F.HostLobby();
             F.Do(() =>
             {
-                LobbyMenuHost lobby = GameCore.Core.stateMgr.Get<LobbyMenuHost>();
-                Assert.True(lobby.svrHost.IsOpen);
-                Assert.Equal(5, lobby.AvatarHolders.Length);
+                Assert.True(Lobby.svrHost.IsOpen);
+                Assert.Equal(5, Lobby.AvatarHolders.Length);
                 Assert.Equal(SteamStart.SteamID, PlayerManager.LocalPlayer.ID);
                 Assert.NotNull(PlayerManager.LocalPlayer.PingUI);
                 Assert.NotNull(F.FindButton("Leave"));
             });
+        }
+
+        [Fact]
+        public void JoiningPlayersAreListedAndTakenIDsAndFullLobbiesAreTurnedAway()
+        {
+            F.HostLobby();
+            OtherPlayer other = Join(2);
+            F.RunUntil(() => Lobby.Avatars.GetChildren().Count == 2 && other.Got(p => p is PlayerJoin && ((PlayerJoin)p).ID == SteamStart.SteamID));
+            F.RunUntil(() => other.Got(p => p is PingPacket && ((PingPacket)p).ID == 2));
+
+            OtherPlayer twin = null;
+            F.Do(() => twin = new OtherPlayer(SteamStart.SteamID));
+            F.RunUntil(() => twin.Got(p => false) || twin.Reason != null);
+            Assert.Equal("User with this id already is in the lobby!", twin.Reason);
+
+            Join(3);
+            Join(4);
+            Join(5);
+            OtherPlayer sixth = null;
+            F.Do(() => sixth = new OtherPlayer(6));
+            F.RunUntil(() => sixth.Got(p => false) || sixth.Reason != null);
+            Assert.Equal("Lobby is full.", sixth.Reason);
+        }
+
+        [Fact]
+        public void ChatReachesEveryoneAndScrollsPastSixLines()
+        {
+            F.HostLobby();
+            OtherPlayer other = Join(2);
+            F.Type(Keys.H, Keys.I, Keys.Enter);
+            F.RunUntil(() => other.Got(p => p is ChatPackage && ((ChatPackage)p).Chat == "Tester : hi"));
+
+            for (int i = 0; i < 6; i++)
+                F.Do(() => other.Client.SendPacket(new ChatPackage() { Chat = "Other : line", ID = 2 }));
+            F.RunUntil(() => other.Got(p => p is ChatPackage && ((ChatPackage)p).Chat == "Other : line") && other.Received.FindAll(p => p is ChatPackage).Count == 7);
+            F.Run(0.3);
+            F.Do(() =>
+            {
+                // Children of the chat: down, middle, up
+                List<Base> scroll = Lobby.TheChat.GetChildren();
+                Assert.True(scroll[2].IsVisible());
+                ((Button)scroll[2]).MakeMouseEnter();
+                ((Button)scroll[2]).MousePress(MouseButtons.LeftButton);
+                Assert.False(scroll[2].IsVisible());
+                Assert.True(scroll[0].IsVisible() && scroll[1].IsVisible());
+                ((Button)scroll[1]).MakeMouseEnter();
+                ((Button)scroll[1]).MousePress(MouseButtons.LeftButton);
+                Assert.False(scroll[0].IsVisible());
+            });
+        }
+
+        [Fact]
+        public void ReadyPlayersLaunchAndUnreadyingCancels()
+        {
+            F.HostLobby();
+            OtherPlayer other = Join(2);
+            F.Click("Ready!");
+            F.RunUntil(() => other.Got(p => p is PlayerReady && ((PlayerReady)p).ID == SteamStart.SteamID && ((PlayerReady)p).Ready));
+            F.Do(() => Assert.Equal(new Color(1, 171, 254), Lobby.AvatarHolders[0].GetColor()));
+
+            F.Do(() => other.Client.SendPacket(new PlayerReady() { ID = 2, Ready = true }));
+            F.RunUntil(() => other.Got(p => p is ChatPackage && ((ChatPackage)p).Chat == "Starting Game in 3 seconds!"));
+            F.Do(() => other.Client.SendPacket(new PlayerReady() { ID = 2, Ready = false }));
+            F.RunUntil(() => other.Got(p => p is ChatPackage && ((ChatPackage)p).Chat == "Game Start Canceled!"));
+
+            F.Do(() => other.Client.SendPacket(new PlayerReady() { ID = 2, Ready = true }));
+            F.RunUntil(() => other.Got(p => p is LaunchGame), 10);
+            F.RunUntil(() => Global_Core.INGAME && Global_Core.IsHosting);
+            F.Do(() => Assert.Equal(2, PlayerManager.Players.Count));
+        }
+
+        [Fact]
+        public void LeavingPlayersVanishAndTheHostLeavingShutsTheServer()
+        {
+            F.HostLobby();
+            OtherPlayer other = Join(2);
+            OtherPlayer third = Join(3);
+            F.RunUntil(() => Lobby.Avatars.GetChildren().Count == 3);
+            F.Do(() => third.Client.Disconnect());
+            F.RunUntil(() => other.Got(p => p is ChatPackage && ((ChatPackage)p).Chat == "A Player Left the game!"));
+            F.RunUntil(() => Lobby.Avatars.GetChildren().Count == 2);
+
+            F.Click("Leave");
+            F.RunUntil(() => other.Got(p => false) || other.Reason != null);
+            Assert.Equal("Server ShutDown!", other.Reason);
+            F.Do(() => Assert.Contains("Play Multiplayer!", F.Texts()));
         }
     }
 }
