@@ -85,11 +85,13 @@ namespace BrimeRio.Tests
                 Assert.Contains("ShowDebug=False", SettingsText());
             });
             F.Click("Show FPS - Disabled");
+            F.Click("FixedCamera - Disabled");
+            F.Click("Debug - Disabled");
             F.Click("Close");
             F.Click("Close");
             F.Do(() =>
             {
-                Assert.True(Options.ShowFps);
+                Assert.True(Options.ShowFps && Options.CameraMod && Options.ShowDebug);
                 Assert.Contains("Play Multiplayer!", F.Texts());
                 Assert.Equal(2, GameCore.Core.stateMgr.Get<MenuBackground>().Background.GetChildren().Count);
             });

@@ -44,6 +44,7 @@ namespace BrimeRio.Gamestate.FSM
             Border = ContentController.Textures["border"];
             Global_Core.GameClient = GameClient;
             Global_Core.INGAME = true;
+            Global_Core.IsHosting = false;
             G.inputMgr.OnScrollWheel += inputMgr_OnScrollWheel;
             FixedCam = G.stateMgr.Get<Options>().CameraMod;
             MinigameManager.Clk.InitClock();
@@ -58,36 +59,38 @@ namespace BrimeRio.Gamestate.FSM
             MinigameManager.LocalPlay.IsPlayer = true;
             Scoreboard = new Scoreboard();
             Scoreboard.SpawnScoreboard();
-            G.inputMgr.OnKeyPress += (button) =>
-            {
+            G.inputMgr.OnKeyPress += inputMgr_OnKeyPress;
+        }
 
-                if (button == Keys.Tab)
-                {
-                    HideScore = !HideScore;
-                    Scoreboard.HideScoreboard(HideScore);
-                }
-                if (button == Keys.W) {
-                    PlayerKeyPress packet = new PlayerKeyPress();
-                    packet.ID = SteamStart.SteamID;
-                    packet.ID_BUTTON = 0;
-                    GameClient.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
-                } else if (button == Keys.A) {
-                    PlayerKeyPress packet = new PlayerKeyPress();
-                    packet.ID = SteamStart.SteamID;
-                    packet.ID_BUTTON = 3;
-                    GameClient.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
-                } else if (button == Keys.S) {
-                    PlayerKeyPress packet = new PlayerKeyPress();
-                    packet.ID = SteamStart.SteamID;
-                    packet.ID_BUTTON = 2;
-                    GameClient.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
-                } else if (button == Keys.D) {
-                    PlayerKeyPress packet = new PlayerKeyPress();
-                    packet.ID = SteamStart.SteamID;
-                    packet.ID_BUTTON = 1;
-                    Global_Core.GameClient.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
-                }
-            };
+        private void inputMgr_OnKeyPress(Keys button)
+        {
+
+            if (button == Keys.Tab)
+            {
+                HideScore = !HideScore;
+                Scoreboard.HideScoreboard(HideScore);
+            }
+            if (button == Keys.W) {
+                PlayerKeyPress packet = new PlayerKeyPress();
+                packet.ID = SteamStart.SteamID;
+                packet.ID_BUTTON = 0;
+                GameClient.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
+            } else if (button == Keys.A) {
+                PlayerKeyPress packet = new PlayerKeyPress();
+                packet.ID = SteamStart.SteamID;
+                packet.ID_BUTTON = 3;
+                GameClient.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
+            } else if (button == Keys.S) {
+                PlayerKeyPress packet = new PlayerKeyPress();
+                packet.ID = SteamStart.SteamID;
+                packet.ID_BUTTON = 2;
+                GameClient.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
+            } else if (button == Keys.D) {
+                PlayerKeyPress packet = new PlayerKeyPress();
+                packet.ID = SteamStart.SteamID;
+                packet.ID_BUTTON = 1;
+                Global_Core.GameClient.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
+            }
         }
 
         private void inputMgr_OnScrollWheel(float delta)
@@ -105,6 +108,8 @@ namespace BrimeRio.Gamestate.FSM
 
         public virtual void OnDeactivate()
         {
+            G.inputMgr.OnKeyPress -= inputMgr_OnKeyPress;
+            G.inputMgr.OnScrollWheel -= inputMgr_OnScrollWheel;
             Scoreboard.ClearScoreboard();
             Scoreboard.Remove();
             MinigameManager.Clk.IsInit = false;

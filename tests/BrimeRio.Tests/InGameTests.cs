@@ -1,0 +1,80 @@
+using System;
+using System.Reflection;
+using BrimeRio.Gamestate.FSM;
+using BrimeRio.Managers;
+using BrimeRio.Networking;
+using BrimeRio.Networking.Packets;
+using BrimeRio.Steam;
+using BrimeRio.UI;
+using Lidgren.Network;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace BrimeRio.Tests
+{
+    [Collection("Game")]
+    public class InGameTests
+    {
+        private readonly GameFixture F;
+
+        public InGameTests(GameFixture fixture)
+        {
+            F = fixture;
+            F.MainMenu();
+        }
+
+        // What the input controller raises when the player presses a key or turns the wheel
+        private void Raise(string evt, object arg)
+        {
+            F.Do(() => ((Delegate)typeof(InputController).GetField(evt, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameCore.Core.inputMgr)).DynamicInvoke(arg));
+        }
+
+        private OtherPlayer HostGameWithAnother()
+        {
+            F.Do(() => GameCore.Core.stateMgr.Get<Options>().CameraMod = true);
+            F.HostLobby();
+            OtherPlayer other = null;
+            F.Do(() => other = new OtherPlayer(2));
+            F.RunUntil(() => other.Got(p => p is PlayerJoin && ((PlayerJoin)p).ID == 2));
+            F.Do(() => other.Client.SendPacket(new PlayerReady() { ID = 2, Ready = true }));
+            F.Click("Ready!");
+            F.RunUntil(() => Global_Core.INGAME && Global_Core.IsHosting, 10);
+            return other;
+        }
+
+        [Fact]
+        public void MovesReachEveryoneAndTheCameraTabAndWheelFollowThePlayer()
+        {
+            OtherPlayer other = HostGameWithAnother();
+            F.Do(() => other.Client.SendPacket(new PlayerMove() { ID = 2, X = 100, Y = 50 }));
+            F.RunUntil(() => PlayerManager.GetPlayer(2).Pos == new Vector2(100, 50));
+
+            F.Do(() => PlayerManager.LocalPlayer.Pos = new Vector2(30, -20));
+            F.RunUntil(() => other.Got(p => p is PlayerMove && ((PlayerMove)p).ID == SteamStart.SteamID && ((PlayerMove)p).X == 30));
+            F.Do(() => Assert.Equal(new Vector2(30, -20), GameCore.Core.stateMgr.Get<IngameHost>().camera.GetPos()));
+
+            Scoreboard scores = null;
+            F.Do(() => scores = (Scoreboard)F.Elements().Find(e => e is Scoreboard));
+            Raise("OnKeyPress", Keys.Tab);
+            F.Do(() => Assert.False(scores.Background.IsVisible()));
+            Raise("OnKeyPress", Keys.Tab);
+            F.Do(() => Assert.True(scores.Background.IsVisible()));
+
+            Raise("OnKeyPress", Keys.W);
+            F.RunUntil(() => other.Got(p => p is PlayerKeyPress && ((PlayerKeyPress)p).ID_BUTTON == 0));
+
+            Raise("OnScrollWheel", -1f);
+            F.RunUntil(() => GameCore.Core.stateMgr.Get<IngameHost>().camera.GetZoom() == 0.5f);
+        }
+
+        [Fact]
+        public void PlayerWhoLeavesVanishesWithAnAnnouncement()
+        {
+            OtherPlayer other = HostGameWithAnother();
+            F.Do(() => other.Client.Disconnect());
+            F.RunUntil(() => PlayerManager.GetPlayer(2) == null);
+            F.Do(() => Assert.Contains(AnnouncerManager.Announcements, a => a.Message == "2 Has [color:#FF0000]Disconnected[/color]!"));
+        }
+    }
+}
