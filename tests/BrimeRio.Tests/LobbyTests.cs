@@ -163,5 +163,49 @@ namespace BrimeRio.Tests
             Assert.Equal("Server ShutDown!", other.Reason);
             F.Do(() => Assert.Contains("Play Multiplayer!", F.Texts()));
         }
+    
+        private void TypeAddress(params Keys[] keys)
+        {
+            F.Click("Play Multiplayer!");
+            F.Do(() => ((TextEntry)F.Elements().Find(e => e is TextEntry))._Text = "");
+            F.Type(keys);
+        }
+
+        [Fact]
+        public void JoiningByAddressSavesItAndTheHostGoingEndsTheGame()
+        {
+            // The other copy's server, as far as the network sees it: it echoes each join to everyone
+            Server host = new Server();
+            host.OnConnect += conn => conn.OnPacket += packet => { if (packet is PlayerJoin) host.SendAllPacket(packet); };
+            host.Start();
+            try
+            {
+                TypeAddress(Keys.L, Keys.O, Keys.C, Keys.A, Keys.L, Keys.H, Keys.O, Keys.S, Keys.T, Keys.Enter);
+                F.RunUntil(() => { host.Update(); return PlayerManager.LocalPlayer != null && F.FindButton("Ready!") != null; });
+                F.Do(() => Assert.Equal("localhost", GameCore.Core.stateMgr.Get<Options>().LastServerPlayed));
+
+                F.Do(() => host.SendAllPacket(new LaunchGame()));
+                F.RunUntil(() => { host.Update(); return Global_Core.INGAME; });
+                F.Do(() => Assert.False(Global_Core.IsHosting));
+            }
+            finally
+            {
+                host.Stop();
+            }
+            F.RunUntil(() => F.FindButton("Play Multiplayer!") != null);
+            F.Do(() => Assert.Contains(AnnouncerManager.Announcements, a => a.Message == "[color:#FF0000]Disconnected[/color] : Server ShutDown!"));
+        }
+
+        [Fact]
+        public void EmptyOrDeadAddressesKeepThePlayerOnTheMenu()
+        {
+            TypeAddress(Keys.Enter);
+            F.Do(() => Assert.Contains("-= Invalid IP Adress =-", F.Texts()));
+            F.RunUntil(() => F.Texts().Contains("-= Connect to a Server! =-"), 3);
+
+            F.Type(Keys.L, Keys.O, Keys.C, Keys.A, Keys.L, Keys.H, Keys.O, Keys.S, Keys.T, Keys.Enter);
+            F.RunUntil(() => F.FindButton("Play Multiplayer!") != null, 30);
+            F.Do(() => Assert.Contains(AnnouncerManager.Announcements, a => a.Message == "[color:#FF0000]Disconnected[/color] : Server Not Found!"));
+        }
     }
 }
