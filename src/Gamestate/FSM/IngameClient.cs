@@ -113,6 +113,7 @@ namespace BrimeRio.Gamestate.FSM
             Scoreboard.ClearScoreboard();
             Scoreboard.Remove();
             MinigameManager.Clk.IsInit = false;
+            MinigameManager.Clk.ShutDownClk();
             MinigameManager.EndMinigame();
         }
 
