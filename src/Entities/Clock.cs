@@ -88,7 +88,11 @@ namespace BrimeRio.Entities
         {
             if (Enabled)
             {
-                if (!CanLosse) CanLosse = true;
+                if (!CanLosse)
+                {
+                    CanLosse = true;
+                    PlayerManager.LocalPlayer.HasIdle = false;
+                }
                 this.Time = Time;
                 if (Math.Round(Time, 0) > 0 && Math.Round(Time, 0) < 6)
                 {
