@@ -59,9 +59,9 @@ namespace BrimeRio.MiniGames
                     pkt.Texture = "fade_menu";
                     pkt.Life = 1000;
                     pkt.SX = 64;
-                    pkt.R = Colors[i].R;
-                    pkt.G = Colors[i].G;
-                    pkt.B = Colors[i].B;
+                    pkt.R = Colors[i].R / 255f;
+                    pkt.G = Colors[i].G / 255f;
+                    pkt.B = Colors[i].B / 255f;
                     pkt.SY = 64;
                     pkt.VX = 0;
                     pkt.VY = 0;
