@@ -28,13 +28,13 @@ namespace BrimeRio.MiniGames
             FreezeAll(true);
             TeleportAll();
             Sond.Add("zlink_up");
-            Sond.Add("zlink_left");
-            Sond.Add("zlink_down");
             Sond.Add("zlink_rigth");
+            Sond.Add("zlink_down");
+            Sond.Add("zlink_left");
             Sound.Add("up_mg");
-            Sound.Add("left_mg");
-            Sound.Add("down_mg");
             Sound.Add("right_mg");
+            Sound.Add("down_mg");
+            Sound.Add("left_mg");
             Link = ContentController.Entities[Sond[2]];
 
             int Show = Global_Core.Global_Random.Next(4, 7);
