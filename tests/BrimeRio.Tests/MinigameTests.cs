@@ -148,9 +148,7 @@ namespace BrimeRio.Tests
         {
             StandON game = Play<StandON>("StandOn");
             string[] names = { "Red", "Green", "Blue", "Orange" };
-            string title = null;
-            F.Do(() => title = game.Title.GetText());
-            Touch("rt_" + System.Array.FindIndex(names, n => title == "Touch the " + n + " Crate"));
+            Touch("rt_" + System.Array.FindIndex(names, n => game.Title.GetText() == "Touch the " + n + " Crate"));
             Assert.True(Verdict());
         }
 
@@ -158,8 +156,7 @@ namespace BrimeRio.Tests
         public void GetTheTrophyJudgesTheOtherTrophyTheOppositeWay()
         {
             GetThe game = Play<GetThe>("GetThe");
-            string title = null;
-            F.Do(() => title = game.Title.GetText());
+            string title = game.Title.GetText();
             string[] names = { "Gold", "Silver", "Bronze" };
             int named = System.Array.FindIndex(names, n => title.EndsWith(n + " Trophy"));
             Touch("wt_" + (named + 1) % 3);
