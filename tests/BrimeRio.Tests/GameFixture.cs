@@ -172,7 +172,7 @@ namespace BrimeRio.Tests
         {
             Click("Play Multiplayer!");
             Click("Host!");
-            RunUntil(() => FindButton("Ready!") != null && PlayerManager.LocalPlayer != null);
+            RunUntil(() => FindButton("Ready!") != null && GameCore.Core.stateMgr.Get<LobbyMenuHost>().Avatars.GetChildren().Count == 1);
         }
 
         /// <summary>
@@ -195,6 +195,7 @@ namespace BrimeRio.Tests
                 // A game has no way back to the menu but a lost connection: its server is stopped here
                 if (Global_Core.INGAME && Global_Core.IsHosting)
                     Global_Core.GameServer.Stop();
+                GameCore.Core.stateMgr.Deactivate<OptionsMenu>();
                 GameCore.Core.stateMgr.FSMTransist<BrimeRio.Gamestate.MainMenu>();
             });
             RunUntil(() => FindButton("Play Multiplayer!") != null);

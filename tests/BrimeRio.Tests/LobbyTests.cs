@@ -181,7 +181,7 @@ namespace BrimeRio.Tests
             try
             {
                 TypeAddress(Keys.L, Keys.O, Keys.C, Keys.A, Keys.L, Keys.H, Keys.O, Keys.S, Keys.T, Keys.Enter);
-                F.RunUntil(() => { host.Update(); return PlayerManager.LocalPlayer != null && F.FindButton("Ready!") != null; });
+                F.RunUntil(() => { host.Update(); return GameCore.Core.stateMgr.Get<LobbyMenuClient>().Avatars.GetChildren().Count == 1 && F.FindButton("Ready!") != null; });
                 F.Do(() => Assert.Equal("localhost", GameCore.Core.stateMgr.Get<Options>().LastServerPlayed));
 
                 F.Do(() => host.SendAllPacket(new LaunchGame()));

@@ -33,14 +33,23 @@ namespace BrimeRio.Tests
         private T Play<T>(string id) where T : BaseMinigame
         {
             BaseMinigame was = null;
+            List<string> all = null;
             F.Do(() =>
             {
                 was = MinigameManager.CurrentMiniGame;
+                all = MinigameManager.MinigameList;
                 MinigameManager.MinigameList = new List<string> { id };
                 MinigameManager.OLDMINIGAME = "";
             });
-            F.RunUntil(() => MinigameManager.CurrentMiniGame is T && MinigameManager.CurrentMiniGame != was, 40);
-            F.Do(() => { MinigameManager.AddMinigames(); Wins = Me.TotalWins; Losses = Me.TotalLoss; });
+            try
+            {
+                F.RunUntil(() => MinigameManager.CurrentMiniGame is T && MinigameManager.CurrentMiniGame != was, 40);
+            }
+            finally
+            {
+                F.Do(() => MinigameManager.MinigameList = all);
+            }
+            F.Do(() => { Wins = Me.TotalWins; Losses = Me.TotalLoss; });
             F.RunUntil(() => MinigameManager.Clk.CanLosse, 15);
             T game = null;
             F.Do(() => game = (T)MinigameManager.CurrentMiniGame);

@@ -60,6 +60,8 @@ namespace BrimeRio.Entities.Destroyable
         }
         public virtual void Update()
         {
+            // Set before the touch check, so an entity that was never drawn does not touch the middle of the map
+            COLLISION = new Rectangle(((int)Pos.X - (int)Size.X) / 2, ((int)Pos.Y - (int)Size.Y) / 2, (int)Size.X, (int)Size.Y);
             if (Global_Core.IsHosting)
             {
                 for (int i = 0; i < PlayerManager.Players.Count; i++)
@@ -80,7 +82,6 @@ namespace BrimeRio.Entities.Destroyable
         }
         public virtual void Draw(SpriteBatch batch)
         {
-            COLLISION = new Rectangle(((int)Pos.X - (int)Size.X) / 2, ((int)Pos.Y - (int)Size.Y) / 2, (int)Size.X, (int)Size.Y);
             batch.Draw(Texture, COLLISION, Colorr);
         }
     }

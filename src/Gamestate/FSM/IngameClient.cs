@@ -112,6 +112,7 @@ namespace BrimeRio.Gamestate.FSM
             G.inputMgr.OnScrollWheel -= inputMgr_OnScrollWheel;
             Scoreboard.ClearScoreboard();
             Scoreboard.Remove();
+            G.guiMgr.Root.Clear();
             MinigameManager.Clk.IsInit = false;
             MinigameManager.Clk.ShutDownClk();
             MinigameManager.EndMinigame();
