@@ -100,7 +100,8 @@ namespace BrimeRio.Tests
         [Fact]
         public void VolumeStepsStayWithinBoundsAndReachTheMusicAtOnce()
         {
-            F.Do(() => { GameCore.Core.sndMgr.MusicVolume = 100; GameCore.Core.sndMgr.GameVolume = 0; });
+            // The menu music, as the load screen starts it
+            F.Do(() => { GameCore.Core.sndMgr.MusicVolume = 100; GameCore.Core.sndMgr.GameVolume = 0; GameCore.Core.sndMgr.PlaySoundMP3("mainmenu_music", true); });
             F.Click("Options");
             F.Click("Volume Options");
             F.Click("+");
