@@ -38,6 +38,9 @@ namespace BrimeRio.Tests
             F.Do(() =>
             {
                 Assert.True(ContentController.HasLoaded);
+                Assert.Equal(new[] { 9, 14, 13, 4, 6, 9, 10, 7, 23, 2, 0 }, new[] { ContentController.Textures.Count, ContentController.GUI.Count, ContentController.Steam.Count, ContentController.Icons.Count, ContentController.Particles.Count, ContentController.Entities.Count, ContentController.Fonts.Count, ContentController.Sounds.Count, ContentController.MinigameSounds.Count, ContentController.Music.Count, ContentController.Shaders.Count });
+                Assert.NotNull(ContentController.Gifs["GabeN"][11]);
+                Assert.Throws<System.IndexOutOfRangeException>(() => ContentController.Gifs["GabeN"][12]);
                 Assert.True(Global_Core.SteamConnected);
                 Assert.Equal("Tester", SteamStart.PlayerName);
                 Assert.Equal(new[] { "Play Multiplayer!", "Options", "Credits", "Exit" }, F.Texts());
