@@ -114,6 +114,16 @@ namespace BrimeRio.Tests
         }
 
         [Fact]
+        public void SendTheMessageLosesWithAnotherWord()
+        {
+            Play<SendSteam>("SndMessage");
+            F.SteamChat.Say("notthatword");
+            Assert.False(Verdict());
+            // Judged on the word, before the clock runs out
+            F.Do(() => Assert.True(MinigameManager.Clk.CanLosse));
+        }
+
+        [Fact]
         public void WhatIsWrongAnswerLosesAndFloatsOverThePlayer()
         {
             Play<DoMath>("DoMath");
