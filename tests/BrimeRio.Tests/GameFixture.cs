@@ -152,6 +152,14 @@ namespace BrimeRio.Tests
         }
 
         /// <summary>
+        /// Raises one of the input controller's events, as a key press or a turn of the wheel does.
+        /// </summary>
+        public void Raise(string evt, object arg)
+        {
+            Do(() => ((Delegate)typeof(InputController).GetField(evt, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameCore.Core.inputMgr)).DynamicInvoke(arg));
+        }
+
+        /// <summary>
         /// Types the keys into the first text entry, as a player who clicked it does.
         /// </summary>
         public void Type(params Keys[] keys)

@@ -1,12 +1,8 @@
-using System;
-using System.Reflection;
 using BrimeRio.Gamestate.FSM;
 using BrimeRio.Managers;
-using BrimeRio.Networking;
 using BrimeRio.Networking.Packets;
 using BrimeRio.Steam;
 using BrimeRio.UI;
-using Lidgren.Network;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -24,19 +20,11 @@ namespace BrimeRio.Tests
             F.MainMenu();
         }
 
-        // What the input controller raises when the player presses a key or turns the wheel
-        private void Raise(string evt, object arg)
-        {
-            F.Do(() => ((Delegate)typeof(InputController).GetField(evt, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameCore.Core.inputMgr)).DynamicInvoke(arg));
-        }
-
         private OtherPlayer HostGameWithAnother()
         {
             F.Do(() => GameCore.Core.stateMgr.Get<Options>().CameraMod = true);
             F.HostLobby();
-            OtherPlayer other = null;
-            F.Do(() => other = new OtherPlayer(2));
-            F.RunUntil(() => other.Got(p => p is PlayerJoin && ((PlayerJoin)p).ID == 2));
+            OtherPlayer other = OtherPlayer.Join(F, 2);
             F.Do(() => other.Client.SendPacket(new PlayerReady() { ID = 2, Ready = true }));
             F.Click("Ready!");
             F.RunUntil(() => Global_Core.INGAME && Global_Core.IsHosting, 10);
@@ -56,15 +44,15 @@ namespace BrimeRio.Tests
 
             Scoreboard scores = null;
             F.Do(() => scores = (Scoreboard)F.Elements().Find(e => e is Scoreboard));
-            Raise("OnKeyPress", Keys.Tab);
+            F.Raise("OnKeyPress", Keys.Tab);
             F.Do(() => Assert.False(scores.Background.IsVisible()));
-            Raise("OnKeyPress", Keys.Tab);
+            F.Raise("OnKeyPress", Keys.Tab);
             F.Do(() => Assert.True(scores.Background.IsVisible()));
 
-            Raise("OnKeyPress", Keys.W);
+            F.Raise("OnKeyPress", Keys.W);
             F.RunUntil(() => other.Got(p => p is PlayerKeyPress && ((PlayerKeyPress)p).ID_BUTTON == 0));
 
-            Raise("OnScrollWheel", -1f);
+            F.Raise("OnScrollWheel", -1f);
             F.RunUntil(() => GameCore.Core.stateMgr.Get<IngameHost>().camera.GetZoom() == 0.5f);
         }
 

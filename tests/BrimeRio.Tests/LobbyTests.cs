@@ -33,6 +33,17 @@ namespace BrimeRio.Tests
             Client.OnDisconnect += reason => Reason = reason;
         }
 
+        /// <summary>
+        /// Joins the hosted lobby and waits until the host has announced it.
+        /// </summary>
+        public static OtherPlayer Join(GameFixture F, ulong id)
+        {
+            OtherPlayer other = null;
+            F.Do(() => other = new OtherPlayer(id));
+            F.RunUntil(() => other.Got(p => p is PlayerJoin && ((PlayerJoin)p).ID == id));
+            return other;
+        }
+
         public bool Got(Predicate<BasePacket> match)
         {
             Client.Update();
@@ -58,10 +69,7 @@ namespace BrimeRio.Tests
 
         private OtherPlayer Join(ulong id)
         {
-            OtherPlayer other = null;
-            F.Do(() => other = new OtherPlayer(id));
-            F.RunUntil(() => other.Got(p => p is PlayerJoin && ((PlayerJoin)p).ID == id));
-            return other;
+            return OtherPlayer.Join(F, id);
         }
 
         [Fact]

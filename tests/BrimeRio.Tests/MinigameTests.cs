@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using BrimeRio.Entities;
 using BrimeRio.Managers;
 using BrimeRio.MiniGames;
@@ -150,7 +149,7 @@ namespace BrimeRio.Tests
             MimicZ game = Play<MimicZ>("MimicZ");
             Dictionary<string, Keys> keys = new Dictionary<string, Keys> { { "up_mg", Keys.W }, { "left_mg", Keys.A }, { "down_mg", Keys.S }, { "right_mg", Keys.D } };
             foreach (int pose in game.Movement)
-                F.Do(() => ((System.Delegate)typeof(InputController).GetField("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameCore.Core.inputMgr)).DynamicInvoke(keys[game.Sound[pose]]));
+                F.Raise("OnKeyPress", keys[game.Sound[pose]]);
             Assert.True(Verdict());
         }
 
