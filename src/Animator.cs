@@ -41,7 +41,7 @@ namespace BrimeRio
             {
                 if(Repeat)
                     Id = 0;
-                else
+                else if (Tim != null)
                     Tim.Stop();
                 
             }

@@ -52,10 +52,12 @@ namespace BrimeRio
                 OpenClipboard(GetOpenClipboardWindow());
 
                 var data = GetClipboardData(13);
+                var text = Marshal.PtrToStringUni(GlobalLock(data));
+                GlobalUnlock(data);
 
                 CloseClipboard();
 
-                return Marshal.PtrToStringUni(data);
+                return text;
             }
             return null;
         }

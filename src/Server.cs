@@ -104,7 +104,8 @@ namespace BrimeRio
                         }
                     case NetIncomingMessageType.Data:
                         {
-                            dctConnections[msgIn.SenderConnection].HandleMessage(msgIn);
+                            if (dctConnections.ContainsKey(msgIn.SenderConnection))
+                                dctConnections[msgIn.SenderConnection].HandleMessage(msgIn);
                             break;
                         }
                     default:

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 
 namespace BrimeRio
@@ -19,6 +20,9 @@ namespace BrimeRio
             }
         }
 
+        // Time since the start, which no change of day or clock setting turns back
+        private static readonly Stopwatch Clock = Stopwatch.StartNew();
+
         private float fCreationTime;
         private float fNextIteration;
 
@@ -30,7 +34,7 @@ namespace BrimeRio
 
         private float fElapsed
         {
-            get { return (float)DateTime.Now.TimeOfDay.TotalSeconds - fCreationTime; }
+            get { return (float)Clock.Elapsed.TotalSeconds - fCreationTime; }
         }
         public static void Update()
         {
@@ -40,7 +44,8 @@ namespace BrimeRio
             lstTimers.CopyTo(tmpList);
 
             foreach (Timer timer in tmpList)
-                timer.UpdateTimer();
+                if (lstTimers.Contains(timer))
+                    timer.UpdateTimer();
         }
 
         /// <summary>
@@ -72,7 +77,7 @@ namespace BrimeRio
             // Don't want any doubling up
             if (!lstTimers.Contains(this)) lstTimers.Add(this);
             
-            fCreationTime = (float)DateTime.Now.TimeOfDay.TotalSeconds;
+            fCreationTime = (float)Clock.Elapsed.TotalSeconds;
             fNextIteration = fCreationTime + Delay;
         }
 
@@ -83,7 +88,7 @@ namespace BrimeRio
 
         private void UpdateTimer()
         {
-            float fNow = (float)DateTime.Now.TimeOfDay.TotalSeconds;
+            float fNow = (float)Clock.Elapsed.TotalSeconds;
             if (fNow >= fNextIteration)
             {
                 // Will artifically pause thread if there is a lot of heavy function processing

@@ -44,12 +44,12 @@ namespace BrimeRio
                 int Pos = 0;
                 foreach (string Part in text.Split(new[] { "[color:" }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    if (Part.StartsWith("#"))
+                    if (Part.StartsWith("#") && Part.Length >= 8)
                     {
                         string STRCOLOR = Part.Substring(0, 7);
                         string STRING = Part.Substring(8);
 
-                        string[] clrSplit = STRING.Split(new[] { "[/color]" }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] clrSplit = STRING.Split(new[] { "[/color]" }, StringSplitOptions.None);
 
                         spriteBatch.DrawString(font, clrSplit[0], position + new Vector2(Pos, 0f), Colors.ToColor(STRCOLOR));
                         Pos += (int)font.MeasureString(clrSplit[0]).X;

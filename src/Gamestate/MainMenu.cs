@@ -256,7 +256,7 @@ namespace BrimeRio.Gamestate
         /// </summary>
         public void Render(RenderStage stage)
         {
-            if (Fading)
+            if (Fading && stage == RenderStage.PREGUI)
             {
                 batch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
                 batch.Draw(FadText, new Rectangle(0, 0, Global_Core.ScrW(), Global_Core.ScrH()), new Color(1f, 1f, 1f, Fad));
@@ -270,6 +270,7 @@ namespace BrimeRio.Gamestate
         public void OnDeactivate()
         {
             G.guiMgr.Root.Clear();
+            this.batch.Dispose();
         }
 
         #endregion

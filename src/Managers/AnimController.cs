@@ -21,7 +21,10 @@ namespace BrimeRio.Managers
            for (int i = 0; i < Animl.Count(); i++)
            {
                if (Animl[i] == Am)
+               {
                    Animl.RemoveAt(i);
+                   i--;
+               }
            }
        }
        public static bool HasAnim(string Am)

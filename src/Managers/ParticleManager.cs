@@ -15,10 +15,13 @@ namespace BrimeRio.Managers
 
         private static List<Texture2D> Tt = new List<Texture2D>();
 
+        // Instant emitters are named by this count, so no two share a name
+        private static int Instants = 0;
+
         public static void AddEmiter(string Nam, Particle.Settings Set, List<Texture2D> T, Vector2 Pos, float Quantity, bool Instant, bool IsCamera, string Spec)
         {
             if (Set == null) { Set = DefaultSettings; }
-            if (!Instant) { Emiters.Add(new Emiter(Set, T, Pos, Quantity, Nam, Instant, IsCamera, Spec)); } else { Emiters.Add(new Emiter(Set, T, Pos, Quantity, Emiters.Count.ToString(), Instant, IsCamera, Spec)); }
+            if (!Instant) { Emiters.Add(new Emiter(Set, T, Pos, Quantity, Nam, Instant, IsCamera, Spec)); } else { Emiters.Add(new Emiter(Set, T, Pos, Quantity, (Instants++).ToString(), Instant, IsCamera, Spec)); }
         }
 
         public static void AddEmiter(string Nam, Particle.Settings Set, Texture2D T, Vector2 Pos, float Quantity, bool Instant, bool IsCamera = true, string Spec = "")
@@ -26,7 +29,7 @@ namespace BrimeRio.Managers
             if (Set == null) { Set = DefaultSettings; }
             Tt = new List<Texture2D>();
             Tt.Add(T);
-            if (!Instant) { Emiters.Add(new Emiter(Set, Tt, Pos, Quantity, Nam, Instant, IsCamera, Spec)); } else { Emiters.Add(new Emiter(Set, Tt, Pos, Quantity, Emiters.Count.ToString(), Instant, IsCamera, Spec)); }
+            if (!Instant) { Emiters.Add(new Emiter(Set, Tt, Pos, Quantity, Nam, Instant, IsCamera, Spec)); } else { Emiters.Add(new Emiter(Set, Tt, Pos, Quantity, (Instants++).ToString(), Instant, IsCamera, Spec)); }
         }
 
         public static void DeleteAll()

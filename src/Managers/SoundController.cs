@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Content;
@@ -56,6 +57,7 @@ namespace BrimeRio.Managers
             bang.Volume = Volume;
             bang.Apply3D(listener, emitter);
             bang.Play();
+            RemoveStopped();
             SoundInstances.Add(bang, Name);
             return bang;
         }
@@ -86,6 +88,7 @@ namespace BrimeRio.Managers
             bang.Volume = GameVolume / 100f;
             bang.IsLooped = loop;
             bang.Play();
+            RemoveStopped();
             SoundInstances.Add(bang, Name);
             return bang;
         }
@@ -100,8 +103,19 @@ namespace BrimeRio.Managers
             bang.Volume = Volume;
             bang.IsLooped = loop;
             bang.Play();
+            RemoveStopped();
             SoundInstances.Add(bang, Name);
             return bang;
+        }
+
+        // Lets go of the instances that have played to their end
+        private void RemoveStopped()
+        {
+            foreach (var si in SoundInstances.Keys.Where(s => s.State == SoundState.Stopped).ToList())
+            {
+                SoundInstances.Remove(si);
+                si.Dispose();
+            }
         }
 
         public float GetTime(string Name)

@@ -85,7 +85,8 @@ namespace BrimeRio.MiniGames
             {
                 if (pkt is ChatPackage)
                 {
-                    if (System.Convert.ToInt32((pkt as ChatPackage).Chat) == TheMath.Res)
+                    int Said;
+                    if (int.TryParse((pkt as ChatPackage).Chat, out Said) && Said == TheMath.Res)
                     {
                         ApplyWinning(PlayerManager.GetPlayer((pkt as ChatPackage).ID), true);
                     }
@@ -94,7 +95,7 @@ namespace BrimeRio.MiniGames
                         ApplyWinning(PlayerManager.GetPlayer((pkt as ChatPackage).ID), false, true);
                         MinigameChatFailed pkt2 = new MinigameChatFailed();
                         pkt2.ID = (pkt as ChatPackage).ID;
-                        pkt2.Said = System.Convert.ToInt32((pkt as ChatPackage).Chat);
+                        pkt2.Said = Said;
                         Global_Core.GameClient.SendPacket(pkt2, NetDeliveryMethod.ReliableOrdered);
                     }
                 }

@@ -66,7 +66,8 @@ namespace BrimeRio.MiniGames
             {
                 if (pkt is ChatPackage)
                 {
-                    if (System.Convert.ToInt32((pkt as ChatPackage).Chat) == Res)
+                    int Said;
+                    if (int.TryParse((pkt as ChatPackage).Chat, out Said) && Said == Res)
                     {
                         ApplyWinning(PlayerManager.GetPlayer((pkt as ChatPackage).ID), true);
                     }
@@ -75,7 +76,7 @@ namespace BrimeRio.MiniGames
                         ApplyWinning(PlayerManager.GetPlayer((pkt as ChatPackage).ID), false, true);
                         MinigameChatFailed pkt2 = new MinigameChatFailed();
                         pkt2.ID = (pkt as ChatPackage).ID;
-                        pkt2.Said = System.Convert.ToInt32((pkt as ChatPackage).Chat);
+                        pkt2.Said = Said;
                         Global_Core.GameClient.SendPacket(pkt2, NetDeliveryMethod.ReliableOrdered);
                     }
                 }

@@ -89,10 +89,9 @@ namespace BrimeRio.Steam
             CSteamID SenderID = new CSteamID(chatMsgs.m_ulSender);
             string Sender = steamFriends.GetFriendPersonaName(SenderID);
 
+            int chatSize = steamFriends.GetChatMessage(chatMsgs.m_ulReceiver, (int)chatMsgs.m_iChatID, chatBytes, chatBytes.Length, ref chatType);
             if (chatType == EChatEntryType.k_EChatEntryTypeTyping)
                 return;
-
-            int chatSize = steamFriends.GetChatMessage(chatMsgs.m_ulReceiver, (int)chatMsgs.m_iChatID, chatBytes, chatBytes.Length, ref chatType);
             string ReceivedMessage = Encoding.UTF8.GetString(chatBytes, 0, chatSize).Replace("\0", "").ToLower();
             
 

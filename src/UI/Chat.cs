@@ -170,7 +170,7 @@ namespace BrimeRio.UI
             {
                 EnabledMux = true;
                 Mux++;
-                Tot = Mux;
+                Tot++;
             }
 
             Chats.Add(new ChatTxt(FixChat(Cat) , C));
@@ -188,8 +188,10 @@ namespace BrimeRio.UI
             Onc = false;
             Mux = 0;
             Min = 0;
+            Tot = 0;
             EnabledMux = false;
             Chats.Clear();
+            PressChet();
         }
         public override void Render(SpriteBatch batch)
         {

@@ -84,8 +84,11 @@ namespace BrimeRio.UI
                             Holder.SetColor(new Color(255, 200, 0));
                             
                             
-                            float TotalWins = PlayerManager.GetPlayer(Curr.SteamID).TotalWins;
-                            float TotalLoss = PlayerManager.GetPlayer(Curr.SteamID).TotalLoss;
+                            if (PlayerManager.GetPlayer(Curr.SteamID) != null)
+                            {
+                                float TotalWins = PlayerManager.GetPlayer(Curr.SteamID).TotalWins;
+                                float TotalLoss = PlayerManager.GetPlayer(Curr.SteamID).TotalLoss;
+                            }
                             break;
                         }
                         else if (Curr != null && !Curr.HasMouseEntered())

@@ -90,10 +90,10 @@ namespace BrimeRio.UI
 
         private void SimulateKeyPress(Keys key)
         {
+            string Before = _Text;
             if (TranslateChar(key) != ' ' )
             { 
                 _Text += TranslateChar(key);
-                if (OChg != null) OChg();
             }
             if (key == Keys.Space) _Text += ' ';
             if (key == Keys.OemPeriod) _Text += '.';
@@ -107,6 +107,7 @@ namespace BrimeRio.UI
                 _Text = "";
                 _Text += Clipboard.GetData(ClipboardFormat.TEXT);
             }
+            if (_Text != Before && OChg != null) OChg();
 
             if (key == Keys.Enter && OEtr != null)
                 OEtr();
@@ -174,7 +175,8 @@ namespace BrimeRio.UI
 
             if (_Text != null && _Font != null)
             {
-                Vector2 Postion = _Font.MeasureString(_Text);
+                string Shown = Password ? new String('*', _Text.Length) : _Text;
+                Vector2 Postion = _Font.MeasureString(Shown);
 
                 float XSubstract = GetWidth() - GetWidth() * 0.03f;
                 float YSubstract = GetHeight() - GetHeight() * 0.03f;
@@ -187,14 +189,16 @@ namespace BrimeRio.UI
                     batch.GraphicsDevice.RasterizerState = new RasterizerState() { ScissorTestEnable = true };
 
                     if (Postion.X > XSubstract)
-                        batch.DrawString(_Font, _Text, new Vector2((AbsX() + 6) - (Postion.X - XSubstract) + 2, AbsY() + (YSubstract - Postion.Y) / 2), Color.Black);
+                        batch.DrawString(_Font, Shown, new Vector2((AbsX() + 6) - (Postion.X - XSubstract) + 2, AbsY() + (YSubstract - Postion.Y) / 2), Color.Black);
                     else
-                        batch.DrawString(_Font, _Text, new Vector2(AbsX() + 6, AbsY() + (YSubstract - Postion.Y) / 2), Color.Black);
-
-                    batch.GraphicsDevice.ScissorRectangle = new Rectangle(0, 0, Global_Core.ScrW(), Global_Core.ScrH());
-                    batch.GraphicsDevice.RasterizerState = new RasterizerState();
+                        batch.DrawString(_Font, Shown, new Vector2(AbsX() + 6, AbsY() + (YSubstract - Postion.Y) / 2), Color.Black);
                 }catch
                 {
+                }
+                finally
+                {
+                    batch.GraphicsDevice.ScissorRectangle = new Rectangle(0, 0, Global_Core.ScrW(), Global_Core.ScrH());
+                    batch.GraphicsDevice.RasterizerState = new RasterizerState();
                 }
 
                 }

@@ -1,3 +1,4 @@
+using System;
 using BrimeRio.Gamestate.FSM;
 using BrimeRio.Managers;
 using BrimeRio.Networking.Packets;
@@ -54,15 +55,37 @@ namespace BrimeRio.Tests
 
             F.Raise("OnScrollWheel", -1f);
             F.RunUntil(() => GameCore.Core.stateMgr.Get<IngameHost>().camera.GetZoom() == 0.5f);
+            F.Raise("OnScrollWheel", 1f);
+            F.Raise("OnScrollWheel", 1f);
+            F.RunUntil(() => Math.Abs(GameCore.Core.stateMgr.Get<IngameHost>().camera.GetZoom() - Math.Pow(2, 0.4)) < 0.001);
         }
 
         [Fact]
         public void PlayerWhoLeavesVanishesWithAnAnnouncement()
         {
             OtherPlayer other = HostGameWithAnother();
+            // The pointer rests on the leaving player's avatar on the scoreboard
+            F.Do(() =>
+            {
+                Image avatar = ((Scoreboard)F.Elements().Find(e => e is Scoreboard)).WinAv[1];
+                Mouse.SetPosition(avatar.AbsX() + 10, avatar.AbsY() + 10);
+                avatar.MakeMouseEnter();
+            });
             F.Do(() => other.Client.Disconnect());
             F.RunUntil(() => PlayerManager.GetPlayer(2) == null);
+            F.Run(0.3);
             F.Do(() => Assert.Contains(AnnouncerManager.Announcements, a => a.Message == "2 Has [color:#FF0000]Disconnected[/color]!"));
+        }
+
+        [Fact]
+        public void PlayerComingAfterTheStartIsTurnedAway()
+        {
+            HostGameWithAnother();
+            OtherPlayer late = null;
+            F.Do(() => late = new OtherPlayer(3));
+            F.RunUntil(() => late.Got(p => false) || late.Reason != null);
+            F.Run(0.3);
+            F.Do(() => Assert.Equal("Sorry The Server Already Started!", late.Reason));
         }
     }
 }

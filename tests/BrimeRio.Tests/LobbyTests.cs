@@ -129,6 +129,14 @@ namespace BrimeRio.Tests
                 ((Button)scroll[2]).MousePress(MouseButtons.LeftButton);
                 Assert.False(scroll[2].IsVisible());
                 Assert.True(scroll[0].IsVisible() && scroll[1].IsVisible());
+            });
+            // A line that comes while the player reads back: the middle button still goes to the newest
+            F.Do(() => other.Client.SendPacket(new ChatPackage() { Chat = "Other : last", ID = 2 }));
+            F.RunUntil(() => other.Got(p => p is ChatPackage && ((ChatPackage)p).Chat == "Other : last"));
+            F.Run(0.3);
+            F.Do(() =>
+            {
+                List<Base> scroll = Lobby.TheChat.GetChildren();
                 ((Button)scroll[1]).MakeMouseEnter();
                 ((Button)scroll[1]).MousePress(MouseButtons.LeftButton);
                 Assert.False(scroll[0].IsVisible());

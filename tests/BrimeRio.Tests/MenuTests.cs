@@ -5,6 +5,9 @@ using BrimeRio.Managers;
 using BrimeRio.MiniGames;
 using BrimeRio.Steam;
 using BrimeRio.UI;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
 
@@ -58,8 +61,26 @@ namespace BrimeRio.Tests
                 Assert.NotNull(F.FindButton("Host!"));
                 Assert.Equal(Options.LastServerPlayed, ((TextEntry)F.Elements().Find(e => e is TextEntry))._Text);
             });
+            int changes = 0;
+            F.Do(() => ((TextEntry)F.Elements().Find(e => e is TextEntry)).OnTextChange += () => changes++);
+            F.Type(Keys.Back, Keys.OemPeriod, Keys.A);
+            F.Do(() => Assert.Equal(3, changes));
             F.Click("Back");
             F.Do(() => Assert.Equal(new[] { "Play Multiplayer!", "Options", "Credits", "Exit" }, F.Texts()));
+        }
+
+        [Fact]
+        public void ColouredTextDrawsAnEmptyColouredPart()
+        {
+            F.Do(() =>
+            {
+                using (SpriteBatch batch = new SpriteBatch(GameCore.Core.GraphicsDevice))
+                {
+                    batch.Begin();
+                    Util.DrawColorFormattedText(batch, ContentController.Fonts["ButtonFont"], Vector2.Zero, "Left [color:#FF0000][/color]");
+                    batch.End();
+                }
+            });
         }
 
         [Fact]

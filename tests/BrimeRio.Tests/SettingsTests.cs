@@ -23,6 +23,7 @@ namespace BrimeRio.Tests
                 first.CameraMod = false;
                 first.VolumeMusic = 7;
                 first.LastServerPlayed = "otherhost";
+                first.Lang = "fr";
                 first.Save();
 
                 Options next = new Options();
@@ -34,9 +35,10 @@ namespace BrimeRio.Tests
                 Assert.Equal(7, next.VolumeMusic);
                 Assert.Equal(40, next.VolumeEffects);
                 Assert.Equal("otherhost", next.LastServerPlayed);
+                Assert.Equal("fr", next.Lang);
                 string saved = File.ReadAllText("Settings/FCSteamWare_Settings_" + SteamStart.SteamID + ".ini");
                 Assert.Contains("[Language]", saved);
-                Assert.Contains("Lang=default", saved);
+                Assert.Contains("Lang=fr", saved);
             }
             finally
             {

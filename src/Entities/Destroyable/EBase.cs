@@ -33,7 +33,7 @@ namespace BrimeRio.Entities.Destroyable
             {
                 LIFE -= Lf;
             }
-            else
+            if (LIFE <= 0)
             {
                 ISDEAD = true;
             }

@@ -70,7 +70,7 @@ namespace BrimeRio.Entities.Particles
                 }
                 ParticleList[i].Update();
             }
-            if(Qunt < 0)
+            if(Qunt <= 0)
             {
                 RemoveMe = true;
             }

@@ -151,6 +151,7 @@ namespace BrimeRio.Gamestate.FSM
             // This clears every element under the shared root canvas, so anything else attached
             // there is removed as well.
             G.guiMgr.Root.Clear();
+            this.batch.Dispose();
         }
 
         public void Think(float delta)

@@ -101,7 +101,7 @@ namespace BrimeRio.Gamestate.FSM
                 zoomstart = (float)DateTime.Now.TimeOfDay.TotalSeconds;
                 zoomA = camera.GetZoom();
                 zoomval -= -(int)delta;
-                zoomval = (int)MathHelper.Clamp(zoomval, 0f - 1f, .4f);
+                zoomval = MathHelper.Clamp(zoomval, 0f - 1f, .4f);
                 zoomB = (float)Math.Pow(2, zoomval);
             }
         }
@@ -116,6 +116,7 @@ namespace BrimeRio.Gamestate.FSM
             MinigameManager.Clk.IsInit = false;
             MinigameManager.Clk.ShutDownClk();
             MinigameManager.EndMinigame();
+            batch.Dispose();
         }
 
         public virtual void Think(float delta)

@@ -51,6 +51,8 @@ namespace BrimeRio.Gamestate.FSM
             {
                 ClockPack c = (packet as ClockPack);
                 Time = c.Time;
+                if (Clck != null)
+                    Clck.Stop();
                 Clck = Timer.Create(-1, c.Speed, SendTime);
             }
             if (packet is SetTimer) {
@@ -105,7 +107,7 @@ namespace BrimeRio.Gamestate.FSM
             foreach (Connection<GamePackets> conn in PlayerConn.Keys)
             {
                 StartGame packet = new StartGame();
-                conn.SendPacket(packet,NetDeliveryMethod.Unreliable);
+                conn.SendPacket(packet,NetDeliveryMethod.ReliableOrdered);
             }
 
         }

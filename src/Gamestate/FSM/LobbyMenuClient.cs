@@ -430,6 +430,7 @@ namespace BrimeRio.Gamestate.FSM
                 GameClient.OnPacket -= GameClient_OnPacket;
                 GameClient = null;
             }
+            batch.Dispose();
         }
 
         public virtual void Think(float delta)

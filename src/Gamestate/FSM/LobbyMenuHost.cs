@@ -19,6 +19,7 @@ namespace BrimeRio.Gamestate.FSM
         public Connection<GamePackets> Hoster;
         private Thread thread;
         private Timer CountDown;
+        private Timer PingTimer;
         private int Max = 3;
         private bool WasRunning;
         #endregion
@@ -29,7 +30,7 @@ namespace BrimeRio.Gamestate.FSM
                 svrHost.ToggleOpen();
             this.IsHost = true;
             this.HostIP = "localhost";
-            Timer.Create(-1, 1f, SendPing);
+            PingTimer = Timer.Create(-1, 1f, SendPing);
             PlayerConn = new Dictionary<Connection<GamePackets>, ulong>();
             base.OnActivate();
             thread = new Thread(ServerStart);
@@ -71,7 +72,10 @@ namespace BrimeRio.Gamestate.FSM
                 }
             }
             if (!CanConnect)
+            {
                 conn.Disconnect("Lobby is full.");
+                return;
+            }
             for (int i = 0; i < Players.Length; i++)
             {
                 if (Players[i] != null)
@@ -238,7 +242,7 @@ namespace BrimeRio.Gamestate.FSM
                 foreach (var plID in PlayerConn.Keys)
                 {
                     LaunchGame lunch = new LaunchGame();
-                    plID.SendPacket(lunch, Lidgren.Network.NetDeliveryMethod.Unreliable);
+                    plID.SendPacket(lunch, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
                 }
             }
             svrHost.OnConnect -= svrHost_OnConnect;
@@ -249,6 +253,7 @@ namespace BrimeRio.Gamestate.FSM
         /// </summary>
         public override void OnDeactivate()
         {
+            PingTimer.Stop();
             if (svrHost != null)
             {
                 svrHost.OnConnect -= svrHost_OnConnect;

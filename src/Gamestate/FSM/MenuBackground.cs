@@ -118,6 +118,7 @@ namespace BrimeRio.Gamestate.FSM
             ParticleManager.DeleteAll();
             G.sndMgr.StopAll();
             Background.Clear();
+            batch.Dispose();
         }
         public void Think(float delta)
         {

@@ -76,6 +76,7 @@ namespace BrimeRio.Gamestate.FSM
             config.WriteInt("Options", "Vol_Music", VolumeMusic);
             config.WriteInt("Options", "Vol_Effects", VolumeEffects);
             config.WriteString("Server", "Last_Server", LastServerPlayed);
+            config.WriteString("Language", "Lang", Lang);
 
             if (UpdateOptions != null) UpdateOptions();
 

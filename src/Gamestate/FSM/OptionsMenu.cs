@@ -274,6 +274,7 @@ namespace BrimeRio.Gamestate.FSM
         public void OnDeactivate()
         {
             G.guiMgr.Root.Clear();
+            batch.Dispose();
         }
         #endregion
     }
