@@ -4,8 +4,8 @@
  * uses the same image, recolored black at rest, red on hover or release and green while pressed,
  * with a quiet blip when the pointer enters. Releasing Back deactivates this state and hands the
  * state machine to the main menu. The three link buttons only recolor on release and carry their
- * target through SetURL. OnDeactivate clears the GUI root canvas, and Think does no per-frame
- * work.
+ * target through SetURL. OnDeactivate clears the GUI root canvas and lets the sprite batch go,
+ * and Think does no per-frame work.
  */
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
