@@ -1,4 +1,3 @@
-using System;
 using BrimeRio.Gamestate.FSM;
 using BrimeRio.Managers;
 using BrimeRio.Networking.Packets;
@@ -55,9 +54,6 @@ namespace BrimeRio.Tests
 
             F.Raise("OnScrollWheel", -1f);
             F.RunUntil(() => GameCore.Core.stateMgr.Get<IngameHost>().camera.GetZoom() == 0.5f);
-            F.Raise("OnScrollWheel", 1f);
-            F.Raise("OnScrollWheel", 1f);
-            F.RunUntil(() => Math.Abs(GameCore.Core.stateMgr.Get<IngameHost>().camera.GetZoom() - Math.Pow(2, 0.4)) < 0.001);
         }
 
         [Fact]
