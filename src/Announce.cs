@@ -14,64 +14,64 @@ namespace BrimeRio
         public float Time;
         public string Message;
 
-        private Timer An;
-        private Timer En;
+        private Timer SlideInTimer;
+        private Timer SlideOutTimer;
 
-        public float XMOB = 0;
-        public bool Annou = false;
+        public float X = 0;
+        public bool IsShowing = false;
 
-        public Announce(String Mes , String Ic, float Ti)
+        public Announce(String Text , String IconName, float Seconds)
         {
-            Message = Mes;
-            Time = Ti;
-            Icon = ContentController.Icons[Ic];
+            Message = Text;
+            Time = Seconds;
+            Icon = ContentController.Icons[IconName];
             Txt = ContentController.GUI["avatar_holder"];
             _Font = ContentController.Fonts["ButtonFont"];
-            XMOB = -_Font.MeasureString(Mes).X;
+            X = -_Font.MeasureString(Text).X;
     
         }
 
         public void DoAnnounce()
         {
-            An = Timer.Create(-1, 0.01f, new Action(Move));
-            Annou = true;
+            SlideInTimer = Timer.Create(-1, 0.01f, SlideIn);
+            IsShowing = true;
         }
-        public void Move()
+        public void SlideIn()
         {
-            if (XMOB < 20)
+            if (X < 20)
             {
-                XMOB += 7;
+                X += 7;
             }
             else
             {
-                An.Stop();
-                Timer.Simple(Time, new Action(Delete));
+                SlideInTimer.Stop();
+                Timer.Simple(Time, StartSlideOut);
             }
         }
 
-        public void MoveB()
+        public void SlideOut()
         {
-            if (XMOB > -_Font.MeasureString(Message).X)
+            if (X > -_Font.MeasureString(Message).X)
             {
-                XMOB -= 7;
+                X -= 7;
             }
             else
             {
-                En.Stop();
-                AnnouncerManager.Announc = null;
+                SlideOutTimer.Stop();
+                AnnouncerManager.Current = null;
                 AnnouncerManager.LoadNextAnnouncement();
             }
         }
-        public void Delete()
+        public void StartSlideOut()
         {
-            En = Timer.Create(-1, 0.01f, new Action(MoveB));
+            SlideOutTimer = Timer.Create(-1, 0.01f, SlideOut);
         }
         public void Render(SpriteBatch batch)
         {
-            if (Annou)
+            if (IsShowing)
             {
-                batch.Draw(Icon,new Rectangle((int)XMOB - 20, 7, 16,16), Color.White);
-                Util.DrawColorFormattedText(batch, _Font, new Vector2((int)XMOB, 5), Message);
+                batch.Draw(Icon,new Rectangle((int)X - 20, 7, 16,16), Color.White);
+                Util.DrawColorFormattedText(batch, _Font, new Vector2((int)X, 5), Message);
             }
         }
     }

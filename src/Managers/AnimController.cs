@@ -8,37 +8,37 @@ namespace BrimeRio.Managers
    public static class AnimController
     {
        public static Dictionary<string, Animator> Anims = new Dictionary<string, Animator>();
-       static List<string> Animl = new List<string>();
+       static List<string> AnimNames = new List<string>();
 
-       public static void AddAnim(string Am, float Del, int Mx, int Startpos, bool Loop, bool Auto)
+       public static void AddAnim(string Name, float Delay, int Frames, int Startpos, bool Loop, bool Auto)
        {
-           Anims[Am] = new Animator(Am, Del, Mx, Startpos, Loop, Auto);
-           Animl.Add(Am);
+           Anims[Name] = new Animator(Name, Delay, Frames, Startpos, Loop, Auto);
+           AnimNames.Add(Name);
        }
-       public static  void RemoveAnim(string Am)
+       public static  void RemoveAnim(string Name)
        {
-           Anims[Am] = null;
-           for (int i = 0; i < Animl.Count(); i++)
+           Anims[Name] = null;
+           for (int i = 0; i < AnimNames.Count(); i++)
            {
-               if (Animl[i] == Am)
+               if (AnimNames[i] == Name)
                {
-                   Animl.RemoveAt(i);
+                   AnimNames.RemoveAt(i);
                    i--;
                }
            }
        }
-       public static bool HasAnim(string Am)
+       public static bool HasAnim(string Name)
        {
            try
            {
-               string A = Anims[Am].Name;
+               string A = Anims[Name].Name;
                return true;
            }
            catch { return false; }
        }
-       public static Texture2D GetTexture(string Am)
+       public static Texture2D GetTexture(string Name)
        {
-           return Anims[Am].Draw();
+           return Anims[Name].Draw();
        }
     }
 }

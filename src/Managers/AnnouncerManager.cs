@@ -8,15 +8,15 @@ namespace BrimeRio.Managers
     public static class AnnouncerManager
     {
         public static List<Announce> Announcements = new List<Announce>();
-        public static Announce Announc;
+        public static Announce Current;
 
         public static void AddAnnnouncement(string Message, string Icon, float Time = 2f)
         {
             Announcements.Add(new Announce(Message, Icon, Time));
-            if (Announc == null)
+            if (Current == null)
             {
-                Announc = Announcements[0];
-                Announc.DoAnnounce();
+                Current = Announcements[0];
+                Current.DoAnnounce();
             }
         }
 
@@ -25,17 +25,17 @@ namespace BrimeRio.Managers
             Announcements.RemoveAt(0);
             if (Announcements.Count > 0)
             {
-                Announc = Announcements[0];
-                Announc.DoAnnounce();
+                Current = Announcements[0];
+                Current.DoAnnounce();
             }
         }
 
         public static void Draw(SpriteBatch batch)
         {
-            if (Announc != null && Announcements.Count > 0)
+            if (Current != null && Announcements.Count > 0)
             {
                 batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
-                Announc.Render(batch);
+                Current.Render(batch);
                 batch.End();
             }
         }

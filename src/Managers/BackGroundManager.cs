@@ -16,95 +16,95 @@ namespace BrimeRio.Managers
 
             public bool Forward;
 
-            public CloudBG(Texture2D Cld, float Xx, float Speed, float Yy, bool F)
+            public CloudBG(Texture2D Texture, float StartX, float Speed, float StartY, bool GoesForward)
             {
-                Cloud = Cld;
-                X = Xx;
-                Y = Yy;
+                Cloud = Texture;
+                X = StartX;
+                Y = StartY;
                 Spd = Speed;
-                Forward = F;
+                Forward = GoesForward;
             }
         }
 
-        static List<CloudBG> CldBg = new List<CloudBG>();
+        static List<CloudBG> Clouds = new List<CloudBG>();
 
-        static List<CloudBG> StmImages= new List<CloudBG>();
+        static List<CloudBG> Promos= new List<CloudBG>();
 
-        static List<string> Imgs = new List<string>();
+        static List<string> PromoNames = new List<string>();
 
         static Random Rand = new Random();
 
-        static Texture2D BG, BGN, TBg1, TBg2, TBg3;
+        static Texture2D BG, BGNight, Cloud1, Cloud2, Cloud3;
 
-        static Timer Tim;
+        static Timer SpawnTimer;
 
         public static float TIME = 0;
-        public static float Alpha1 = 0;
-        public static float Alpha2 = 0;
-        public static bool Chck = false;
+        public static float DayAlpha = 0;
+        public static float NightAlpha = 0;
+        public static bool IsNight = false;
         public static bool HasTransit = false;
         public static bool HasInit = false;
 
         public static void INIT()
         {
             BG  = ContentController.GUI["bg_day_v1"];
-            BGN = ContentController.GUI["bg_night_v1"];
+            BGNight = ContentController.GUI["bg_night_v1"];
 
-            TBg1 = ContentController.GUI["cloud_gen_1"];
-            TBg2 = ContentController.GUI["cloud_gen_2"];
-            TBg3 = ContentController.GUI["cloud_gen_3"];
+            Cloud1 = ContentController.GUI["cloud_gen_1"];
+            Cloud2 = ContentController.GUI["cloud_gen_2"];
+            Cloud3 = ContentController.GUI["cloud_gen_3"];
 
-            CldBg.Add(new CloudBG(TBg1, -TBg1.Width + Global_Core.ScrW(), 0.1f, 0, false));
-            CldBg.Add(new CloudBG(TBg2, -TBg2.Width + Global_Core.ScrW(), 0.3f, 0, false));
-            CldBg.Add(new CloudBG(TBg3, 0, 0.2f, 0, true));
+            Clouds.Add(new CloudBG(Cloud1, -Cloud1.Width + Global_Core.ScrW(), 0.1f, 0, false));
+            Clouds.Add(new CloudBG(Cloud2, -Cloud2.Width + Global_Core.ScrW(), 0.3f, 0, false));
+            Clouds.Add(new CloudBG(Cloud3, 0, 0.2f, 0, true));
 
-            Imgs.Add("add");
-            Imgs.Add("promo_10");
-            Imgs.Add("promo_20");
-            Imgs.Add("promo_25");
-            Imgs.Add("promo_50");
-            Imgs.Add("promo_66");
-            Imgs.Add("promo_75");
-            Imgs.Add("promo_80");
-            Imgs.Add("Gabd");
-            Imgs.Add("logoTF");
-            Imgs.Add("loHL");
-            Imgs.Add("Pt2Lo");
+            PromoNames.Add("add");
+            PromoNames.Add("promo_10");
+            PromoNames.Add("promo_20");
+            PromoNames.Add("promo_25");
+            PromoNames.Add("promo_50");
+            PromoNames.Add("promo_66");
+            PromoNames.Add("promo_75");
+            PromoNames.Add("promo_80");
+            PromoNames.Add("Gabd");
+            PromoNames.Add("logoTF");
+            PromoNames.Add("loHL");
+            PromoNames.Add("Pt2Lo");
             HasInit = true;
             HasTransit = false;
-            Tim = Timer.Create(10, 2, SpawnStuff);
+            SpawnTimer = Timer.Create(10, 2, SpawnStuff);
         }
 
         public static void SpawnStuff()
         {
-            StmImages.Add(new CloudBG(ContentController.Steam[Imgs[Rand.Next(Imgs.Count)]], -94, Rand.Next(2, 6), Rand.Next(100, 500), false));
+            Promos.Add(new CloudBG(ContentController.Steam[PromoNames[Rand.Next(PromoNames.Count)]], -94, Rand.Next(2, 6), Rand.Next(100, 500), false));
         }
 
         public static void StartNight()
         {
-            if (Alpha1 > 0)
+            if (DayAlpha > 0)
             {
-                Alpha1 -= 0.005f;
-                Alpha2 += 0.005f;
+                DayAlpha -= 0.005f;
+                NightAlpha += 0.005f;
             }
             else
             {
-                Alpha2 = 1;
-                Alpha1 = 0;
+                NightAlpha = 1;
+                DayAlpha = 0;
             }
         }
 
         public static void StartDay()
         {
-            if (Alpha2 > 0)
+            if (NightAlpha > 0)
             {
-                Alpha2 -= 0.005f;
-                Alpha1 += 0.005f;
+                NightAlpha -= 0.005f;
+                DayAlpha += 0.005f;
             }
             else
             {
-                Alpha2 = 0;
-                Alpha1 = 1;
+                NightAlpha = 0;
+                DayAlpha = 1;
             }
         }
 
@@ -112,8 +112,7 @@ namespace BrimeRio.Managers
         {
             Global_Core.Rot += 0.005f;
 
-            float TWOPI = (float)Math.PI * 2;
-            Global_Core.Rot %= TWOPI;
+            Global_Core.Rot %= MathHelper.TwoPi;
 
             if (HasInit)
             {
@@ -122,10 +121,10 @@ namespace BrimeRio.Managers
                 if (TIME > 80)
                 {
                     TIME = 0;
-                    Chck = !Chck;
+                    IsNight = !IsNight;
                 }
 
-                if (Chck)
+                if (IsNight)
                 {
                     StartNight();
                 }
@@ -134,32 +133,32 @@ namespace BrimeRio.Managers
                     StartDay();
                 }
 
-                for (int i = 0; i < CldBg.Count; i++)
+                for (int i = 0; i < Clouds.Count; i++)
                 {
-                    var C = CldBg[i];
+                    var C = Clouds[i];
 
                     if (C.Forward)
                         C.X -= C.Spd;
                     else
                         C.X += C.Spd;
 
-                    if (C.X + TBg1.Width > TBg1.Width && !C.Forward)
+                    if (C.X + Cloud1.Width > Cloud1.Width && !C.Forward)
                     {
                         C.Forward = true;
                     }
-                    else if (C.X < -TBg1.Width + Global_Core.ScrW() && C.Forward)
+                    else if (C.X < -Cloud1.Width + Global_Core.ScrW() && C.Forward)
                     {
                         C.Forward = false;
                     }
 
-                    CldBg[i] = C;
+                    Clouds[i] = C;
                 }
 
                 if (!Global_Core.INGAME)
                 {
-                    for (int i = 0; i < StmImages.Count; i++)
+                    for (int i = 0; i < Promos.Count; i++)
                     {
-                        var C = StmImages[i];
+                        var C = Promos[i];
                         if (C.X < Global_Core.ScrW() + 100)
                         {
                             C.X += C.Spd;
@@ -169,9 +168,9 @@ namespace BrimeRio.Managers
                             C.X = C.Cloud.Width - Global_Core.ScrW();
                             C.Y = Rand.Next(100, 500);
                             C.Spd = Rand.Next(2, 6);
-                            C.Cloud = ContentController.Steam[Imgs[Rand.Next(Imgs.Count)]];
+                            C.Cloud = ContentController.Steam[PromoNames[Rand.Next(PromoNames.Count)]];
                         }
-                        StmImages[i] = C;
+                        Promos[i] = C;
                     }
                 }
             }
@@ -182,19 +181,19 @@ namespace BrimeRio.Managers
             batch.Begin(SpriteSortMode.Immediate, BlendState.Additive);
             if (HasInit)
             {
-                batch.Draw(BG, new Rectangle(0, 0, Global_Core.ScrW(), Global_Core.ScrH()), new Color(255, 255, 255, (float)Alpha1));
-                batch.Draw(BGN, new Rectangle(0, 0, Global_Core.ScrW(), Global_Core.ScrH()), new Color(255, 255, 255, (float)Alpha2));
+                batch.Draw(BG, new Rectangle(0, 0, Global_Core.ScrW(), Global_Core.ScrH()), new Color(255, 255, 255, DayAlpha));
+                batch.Draw(BGNight, new Rectangle(0, 0, Global_Core.ScrW(), Global_Core.ScrH()), new Color(255, 255, 255, NightAlpha));
 
-                for (int i = 0; i < CldBg.Count; i++)
+                for (int i = 0; i < Clouds.Count; i++)
                 {
-                    batch.Draw(CldBg[i].Cloud, new Rectangle((int)CldBg[i].X, 0, CldBg[i].Cloud.Width, CldBg[i].Cloud.Height), Color.White);
+                    batch.Draw(Clouds[i].Cloud, new Rectangle((int)Clouds[i].X, 0, Clouds[i].Cloud.Width, Clouds[i].Cloud.Height), Color.White);
                 }
 
                 if (!Global_Core.INGAME)
                 {
-                    for (int i = 0; i < StmImages.Count; i++)
+                    for (int i = 0; i < Promos.Count; i++)
                     {
-                        batch.Draw(StmImages[i].Cloud, new Rectangle((int)StmImages[i].X, (int)StmImages[i].Y, StmImages[i].Cloud.Width, StmImages[i].Cloud.Height), new Color(1,1,1,0.5f));
+                        batch.Draw(Promos[i].Cloud, new Rectangle((int)Promos[i].X, (int)Promos[i].Y, Promos[i].Cloud.Width, Promos[i].Cloud.Height), new Color(1,1,1,0.5f));
                     }
                 }
 

@@ -53,13 +53,13 @@ namespace BrimeRio.Managers
             AudioListener listener = new AudioListener();
             emitter.Position = Origin;
             listener.Position = PlyPos;
-            SoundEffectInstance bang = GetSound(Name).CreateInstance();
-            bang.Volume = Volume;
-            bang.Apply3D(listener, emitter);
-            bang.Play();
+            SoundEffectInstance instance = GetSound(Name).CreateInstance();
+            instance.Volume = Volume;
+            instance.Apply3D(listener, emitter);
+            instance.Play();
             RemoveStopped();
-            SoundInstances.Add(bang, Name);
-            return bang;
+            SoundInstances.Add(instance, Name);
+            return instance;
         }
 
         public float GetMP3Time(string Sound)
@@ -68,10 +68,10 @@ namespace BrimeRio.Managers
             return (float)Content.Duration.TotalSeconds;
         }
 
-        public void AddSound(string Sound, bool IsMina)
+        public void AddSound(string Sound, bool IsMinigame)
         {
             SoundEffect Content;
-            if (!IsMina)
+            if (!IsMinigame)
                 Content = ContentController.Sounds[Sound];
             else
                 Content = ContentController.MinigameSounds[Sound];
@@ -84,13 +84,13 @@ namespace BrimeRio.Managers
             {
                 AddSound(Name, IsMinigame);
             }
-            SoundEffectInstance bang = GetSound(Name).CreateInstance();
-            bang.Volume = GameVolume / 100f;
-            bang.IsLooped = loop;
-            bang.Play();
+            SoundEffectInstance instance = GetSound(Name).CreateInstance();
+            instance.Volume = GameVolume / 100f;
+            instance.IsLooped = loop;
+            instance.Play();
             RemoveStopped();
-            SoundInstances.Add(bang, Name);
-            return bang;
+            SoundInstances.Add(instance, Name);
+            return instance;
         }
 
         public SoundEffectInstance PlaySound(string Name, bool loop, float Volume, bool IsMinigame = false)
@@ -99,13 +99,13 @@ namespace BrimeRio.Managers
             {
                 AddSound(Name, IsMinigame);
             }
-            SoundEffectInstance bang = GetSound(Name).CreateInstance();
-            bang.Volume = Volume;
-            bang.IsLooped = loop;
-            bang.Play();
+            SoundEffectInstance instance = GetSound(Name).CreateInstance();
+            instance.Volume = Volume;
+            instance.IsLooped = loop;
+            instance.Play();
             RemoveStopped();
-            SoundInstances.Add(bang, Name);
-            return bang;
+            SoundInstances.Add(instance, Name);
+            return instance;
         }
 
         // Lets go of the instances that have played to their end

@@ -36,11 +36,11 @@ namespace BrimeRio.UI
         private bool _SizeToParent = false;
         private bool _SnapToParent = true;
         private List<Base> _Children = new List<Base>();
-        private object o;
+        private object _ObjectData;
         public object ObjectData
         { 
-            get => o;
-            set => o = value; 
+            get => _ObjectData;
+            set => _ObjectData = value; 
         }
 
         public Base(Base Parent = null)
@@ -76,29 +76,29 @@ namespace BrimeRio.UI
 
         Vector2 SliderEndPos;
         Vector2 SliderStartPos;
-        Vector2 ZoomEndPos;
-        Vector2 ZoomStartPos;
+        Vector2 SlideEndSize;
+        Vector2 SlideStartSize;
         double SliderEndTime;
         Stopwatch SliderTime;
 
         /// <summary>
         /// Время в секундах
         /// </summary>
-        public void SetSlide(Vector2 SlideStartPos, Vector2 SlideEndPos, Vector2 ZooStartPos, Vector2 ZooEndPos, double Time)
+        public void SetSlide(Vector2 SlideStartPos, Vector2 SlideEndPos, Vector2 StartSize, Vector2 EndSize, double Time)
         {
             SliderStartPos = SlideStartPos;
             SliderEndPos = SlideEndPos;
             SliderEndTime = Time;
-            ZoomStartPos = ZooStartPos;
-            ZoomEndPos = ZooEndPos;
+            SlideStartSize = StartSize;
+            SlideEndSize = EndSize;
 
             SliderTime = new Stopwatch();
             SliderTime.Start();
 
             SetPos((int)SliderStartPos.X, (int)SliderStartPos.Y);
 
-            if (ZoomEndPos != Vector2.Zero && ZoomStartPos != Vector2.Zero)
-                SetSize((int)ZoomStartPos.X, (int)ZoomStartPos.Y);
+            if (SlideEndSize != Vector2.Zero && SlideStartSize != Vector2.Zero)
+                SetSize((int)SlideStartSize.X, (int)SlideStartSize.Y);
                 
         }
 
@@ -226,20 +226,20 @@ namespace BrimeRio.UI
 
         public void Center(bool X = false, bool Y = false)
         {
-            int PareW = Global_Core.ScrW();
-            int PareH = Global_Core.ScrH();
+            int ParentW = Global_Core.ScrW();
+            int ParentH = Global_Core.ScrH();
 
             if (_Parent != null)
             {
-                PareW = _Parent.GetWidth();
-                PareH = _Parent.GetHeight();
+                ParentW = _Parent.GetWidth();
+                ParentH = _Parent.GetHeight();
             }
 
             if (X)
-                _X = _X + ((PareW / 2) - (_W / 2));
+                _X = _X + ((ParentW / 2) - (_W / 2));
 
             if (Y)
-                _Y = _Y + ((PareH / 2) - (_H / 2));
+                _Y = _Y + ((ParentH / 2) - (_H / 2));
         }
 
         public bool HasMouseEntered()
@@ -331,7 +331,7 @@ namespace BrimeRio.UI
         }
         public void SetBangSound(string Path)
         {
-            Bang = Path;
+            BangSound = Path;
         }
 
         public void MakeMouseLeave()
@@ -362,22 +362,22 @@ namespace BrimeRio.UI
             MouseState mouse = Mouse.GetState();
         if (SliderTime != null)
         {
-            Vector2 _result = Util.VecMid(SliderStartPos, SliderEndPos, (SliderTime.Elapsed.TotalSeconds / SliderEndTime));
-            Vector2 _result2 = Util.VecMid(ZoomStartPos, ZoomEndPos, (SliderTime.Elapsed.TotalSeconds / SliderEndTime));
+            Vector2 slidePos = Util.VecMid(SliderStartPos, SliderEndPos, (SliderTime.Elapsed.TotalSeconds / SliderEndTime));
+            Vector2 slideSize = Util.VecMid(SlideStartSize, SlideEndSize, (SliderTime.Elapsed.TotalSeconds / SliderEndTime));
                 if (SliderTime.Elapsed.TotalSeconds >= SliderEndTime)
                 {
-                    if (ZoomEndPos != Vector2.Zero && ZoomStartPos != Vector2.Zero)
-                        SetSize((int)ZoomEndPos.X, (int)ZoomEndPos.Y);
+                    if (SlideEndSize != Vector2.Zero && SlideStartSize != Vector2.Zero)
+                        SetSize((int)SlideEndSize.X, (int)SlideEndSize.Y);
                     SetPos((int)SliderEndPos.X, (int)SliderEndPos.Y);
                     SliderTime = null;
-                    if(Bang != "")
-                    G.sndMgr.PlaySound(Bang, false, false);
+                    if(BangSound != "")
+                    G.sndMgr.PlaySound(BangSound, false, false);
                 }
                 else
                 {
-                    SetPos((int)_result.X, (int)_result.Y);
-                    if (ZoomEndPos != Vector2.Zero && ZoomStartPos != Vector2.Zero)
-                        SetSize((int)_result2.X, (int)_result2.Y);
+                    SetPos((int)slidePos.X, (int)slidePos.Y);
+                    if (SlideEndSize != Vector2.Zero && SlideStartSize != Vector2.Zero)
+                        SetSize((int)slideSize.X, (int)slideSize.Y);
                     return;
                 }
         }
@@ -403,7 +403,7 @@ namespace BrimeRio.UI
             Think(Delta);
         }
 
-        string Bang = "";
+        string BangSound = "";
 
         public virtual void Remove()
         {

@@ -32,12 +32,12 @@ namespace BrimeRio.UI
         public bool IsDisabled = false;
 
         /// <summary>
-        /// CD counts Think calls while the left button is held over the button; with CDMax 20,
+        /// HoldTicks counts Think calls while the left button is held over the button; with HoldTicksMax 20,
         /// PressingIt first fires on the 21st call and then on every call after, until the button
         /// is released or the mouse leaves.
         /// </summary>
-        private int CD = 0;
-        private int CDMax = 20;
+        private int HoldTicks = 0;
+        private int HoldTicksMax = 20;
 
         Image _Image;
         bool _Press;
@@ -146,12 +146,12 @@ namespace BrimeRio.UI
 
         public void SetCooldown(int D)
         {
-            CDMax = D;
+            HoldTicksMax = D;
         }
 
         public int GetCooldown()
         {
-            return CDMax;
+            return HoldTicksMax;
         }
 
         protected override void Think(float Delta)
@@ -165,8 +165,8 @@ namespace BrimeRio.UI
             // passed to the press handlers.
             if (HasMouseEntered() && Mouse.GetState().LeftButton == ButtonState.Pressed)
             {
-                CD++;
-                if (CD > CDMax)
+                HoldTicks++;
+                if (HoldTicks > HoldTicksMax)
                 {
                     if (PressingIt != null)
                     {
@@ -174,7 +174,7 @@ namespace BrimeRio.UI
                     }
                 }
             }
-            else { if(CD != 0) CD = 0; }
+            else { if(HoldTicks != 0) HoldTicks = 0; }
         }
 
         public override void Remove()

@@ -11,12 +11,12 @@ namespace BrimeRio.UI
 {
     public struct ChatTxt
     {
-        public string Tx;
-        public Color Col;
+        public string Text;
+        public Color Color;
         public ChatTxt(string T , Color C)
         {
-            Tx = T;
-            Col = C;
+            Text = T;
+            Color = C;
         }
     }
 
@@ -25,22 +25,22 @@ namespace BrimeRio.UI
 
         SpriteFont _Font;
 
-        List<ChatTxt> Chats = new List<ChatTxt>();
+        List<ChatTxt> Lines = new List<ChatTxt>();
 
         int _Max = 3;
 
 
-        int Tot = 0;
-        bool Onc = false;
+        int NewestOffset = 0;
+        bool ScrollShown = false;
 
-        int Mux = 0;
-        int Min = 0;
-        bool EnabledMux = false;
+        int ScrollOffset = 0;
+        int ShownLines = 0;
+        bool CanScroll = false;
 
 
         Button Up;
         Button Down;
-        Button MIddle;
+        Button Newest;
 
 
         public Chat( Base Parent = null) : base(Parent)
@@ -58,30 +58,30 @@ namespace BrimeRio.UI
             Down.Pressed += (Button sender , MouseButtons button) =>
             {
                 sender.SetImage("Button_Ssmall_down", Color.Green);
-                if (EnabledMux)
+                if (CanScroll)
                 {
-                    if (Mux + Min < Chats.Count())
+                    if (ScrollOffset + ShownLines < Lines.Count())
                     {
-                        Mux++;
+                        ScrollOffset++;
                     }
-                    PressChet();
+                    ShowScrollButtons();
                 }
             };
             Down.Released += (Button sender, MouseButtons button) => sender.SetImage("Button_Ssmall_down", Color.White);
 
 
-            MIddle = new Button(this);
-            MIddle.SetPos(GetWidth() + 36, 52);
-            MIddle.SetImage("Button_Ssmall_middle", Color.White);
-            MIddle.SetSize(36, 36);
-            MIddle.MouseEnter += (Base sender) => ((Button)sender).SetImage("Button_Ssmall_middle", Color.Red);
-            MIddle.MouseLeave += (Base sender) => ((Button)sender).SetImage("Button_Ssmall_middle", Color.White);
-            MIddle.Pressed += (Button sender, MouseButtons button) =>
+            Newest = new Button(this);
+            Newest.SetPos(GetWidth() + 36, 52);
+            Newest.SetImage("Button_Ssmall_middle", Color.White);
+            Newest.SetSize(36, 36);
+            Newest.MouseEnter += (Base sender) => ((Button)sender).SetImage("Button_Ssmall_middle", Color.Red);
+            Newest.MouseLeave += (Base sender) => ((Button)sender).SetImage("Button_Ssmall_middle", Color.White);
+            Newest.Pressed += (Button sender, MouseButtons button) =>
             {
                 sender.SetImage("Button_Ssmall_middle", Color.Green);
-                SetMiddle();
+                ScrollToNewest();
             };
-            MIddle.Released += (Button sender, MouseButtons button) => sender.SetImage("Button_Ssmall_middle", Color.White);
+            Newest.Released += (Button sender, MouseButtons button) => sender.SetImage("Button_Ssmall_middle", Color.White);
 
             Up = new Button(this);
             Up.SetPos(GetWidth() + 36, 0 );
@@ -92,19 +92,19 @@ namespace BrimeRio.UI
             Up.Pressed += (Button sender, MouseButtons button) =>
             {
                 sender.SetImage("Button_Ssmall_up", Color.Green);
-                if (EnabledMux)
+                if (CanScroll)
                 {
-                    if(Mux > 0)
+                    if(ScrollOffset > 0)
                     {
-                        Mux--;
+                        ScrollOffset--;
                     }
-                    PressChet();
+                    ShowScrollButtons();
                 }
             };
             Up.Released += (Button sender, MouseButtons button) => sender.SetImage("Button_Ssmall_up", Color.White);
             Down.SetVisible(false);
             Up.SetVisible(false);
-            MIddle.SetVisible(false);
+            Newest.SetVisible(false);
         }
         public void SetFont(string Font)
         {
@@ -114,21 +114,21 @@ namespace BrimeRio.UI
         {
             return _Font;
         }
-        public void SetMiddle()
+        public void ScrollToNewest()
         {
-            if (EnabledMux)
+            if (CanScroll)
             {
-                Mux = Tot;
-                PressChet();
+                ScrollOffset = NewestOffset;
+                ShowScrollButtons();
             }
         }
         public void SetMaxChat(int Mx)
         {
             _Max = Mx;
         }
-        public void PressChet()
+        public void ShowScrollButtons()
         {
-            if (Mux > 0)
+            if (ScrollOffset > 0)
             {
                 Up.SetVisible(true);
             }
@@ -136,18 +136,18 @@ namespace BrimeRio.UI
             {
                 Up.SetVisible(false);
             }
-            if (Mux + Min < Chats.Count())
+            if (ScrollOffset + ShownLines < Lines.Count())
             {
                 Down.SetVisible(true);
-                MIddle.SetVisible(true);
+                Newest.SetVisible(true);
             }
             else
             {
-                MIddle.SetVisible(false);
+                Newest.SetVisible(false);
                 Down.SetVisible(false);
             }
         }
-        string FixChat(string Chat)
+        string Shorten(string Chat)
         {
             string fx = "";
             if (Chat.Length < 50)
@@ -160,44 +160,44 @@ namespace BrimeRio.UI
             }
             return fx;
         }
-        public void AddChat(string Cat , Color C)
+        public void AddChat(string Text , Color C)
         {
-            if (Chats.Count() < _Max)
+            if (Lines.Count() < _Max)
             {
-                Min++;
+                ShownLines++;
             }
             else
             {
-                EnabledMux = true;
-                Mux++;
-                Tot++;
+                CanScroll = true;
+                ScrollOffset++;
+                NewestOffset++;
             }
 
-            Chats.Add(new ChatTxt(FixChat(Cat) , C));
+            Lines.Add(new ChatTxt(Shorten(Text) , C));
 
-            if(EnabledMux && !Onc)
+            if(CanScroll && !ScrollShown)
             {
-                Onc = true;
+                ScrollShown = true;
                 Down.SetVisible(false);
                 Up.SetVisible(true);
-                MIddle.SetVisible(false);
+                Newest.SetVisible(false);
             }
         }
         public void ClearChat()
         {
-            Onc = false;
-            Mux = 0;
-            Min = 0;
-            Tot = 0;
-            EnabledMux = false;
-            Chats.Clear();
-            PressChet();
+            ScrollShown = false;
+            ScrollOffset = 0;
+            ShownLines = 0;
+            NewestOffset = 0;
+            CanScroll = false;
+            Lines.Clear();
+            ShowScrollButtons();
         }
         public override void Render(SpriteBatch batch)
         {
-            for( int i = 0; i < Min; i++)
+            for( int i = 0; i < ShownLines; i++)
             {
-                batch.DrawString(_Font, Chats[i+Mux].Tx , new Vector2(AbsX(), AbsY() + (23 * i)) , Chats[i+Mux].Col);
+                batch.DrawString(_Font, Lines[i+ScrollOffset].Text , new Vector2(AbsX(), AbsY() + (23 * i)) , Lines[i+ScrollOffset].Color);
             }
         }
     }

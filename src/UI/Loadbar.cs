@@ -9,10 +9,10 @@ namespace BrimeRio.UI
     public class Loadbar : Base
     {
         // Width in pixels of the filled part of the bar
-        private float Prog = 0f;
+        private float FillWidth = 0f;
 
         // This is just the percentage
-        private int NProg = 0;
+        private int Percent = 0;
 
         // The raw progress value as it was last loaded
         public float SaveProg = 0f;
@@ -24,8 +24,8 @@ namespace BrimeRio.UI
         public event LoadDone Done;
 
         private float Max = 100f;                                   // Max load amount
-        private Color ProgC = new Color(0f, 0.6f, 0.8f);            // Progress color
-        private Color TextC = Color.Black;                          // Percentage color
+        private Color ProgressColor = new Color(0f, 0.6f, 0.8f);    // Progress color
+        private Color TextColor = Color.Black;                      // Percentage color
 
         private bool Hiden = false;                                 // If the load bar is hiden
 
@@ -44,10 +44,10 @@ namespace BrimeRio.UI
             if(Progress <= Max)
             {
                 // transform this
-                Prog = Progress / Max * GetWidth();
+                FillWidth = Progress / Max * GetWidth();
 
                 // Set the percentage
-                NProg = (int)(Progress / Max * 100f);
+                Percent = (int)(Progress / Max * 100f);
 
                 // save the progress
                 SaveProg = Progress;
@@ -56,7 +56,7 @@ namespace BrimeRio.UI
                 if (Progress == Max)
                 {
                     // set the percentage to 100
-                    NProg = 100;
+                    Percent = 100;
 
                     // execute the events that the user is listening to
                     if (Done != null) Done();
@@ -85,13 +85,13 @@ namespace BrimeRio.UI
         // Set the progress color
         public void SetProgressColor(Color Col)
         {
-            ProgC = Col;
+            ProgressColor = Col;
         }
 
         // Set the name color
         public void SetProgressTextColor(Color Col)
         {
-            TextC = Col;
+            TextColor = Col;
         }
 
         // Set the font
@@ -116,7 +116,7 @@ namespace BrimeRio.UI
                 // Loadbar
                 Rectangle Outer = new Rectangle(AbsX(), AbsY(), GetWidth(), GetHeight());
                 Rectangle Inner = new Rectangle(Outer.X + 1, Outer.Y + 1, Outer.Width - 2, Outer.Height - 2);
-                Rectangle ProgressRect = new Rectangle(Outer.X + 1, Outer.Y + 1, (int)Prog - 2, Outer.Height - 2);
+                Rectangle ProgressRect = new Rectangle(Outer.X + 1, Outer.Y + 1, (int)FillWidth - 2, Outer.Height - 2);
 
                 batch.Draw(G.guiMgr.ShapeRectangle, Outer, Color.Black); // Black Outter
                 batch.Draw(G.guiMgr.ShapeRectangle, Inner, Color.White); // White  Middle
@@ -127,12 +127,12 @@ namespace BrimeRio.UI
                 
 
                 // Progress
-                if (Prog > 0)
-                    batch.Draw(G.guiMgr.ShapeRectangle, ProgressRect, ProgC);
+                if (FillWidth > 0)
+                    batch.Draw(G.guiMgr.ShapeRectangle, ProgressRect, ProgressColor);
 
                 // Progeress percentage text
-                Vector2 FontMeasure = _Font.MeasureString(NProg.ToString() + "%");
-                batch.DrawString(_Font, NProg.ToString() + "%", new Vector2(AbsX() + ((w - FontMeasure.X) / 2f), AbsY() + ((h - FontMeasure.Y) / 2f)), TextC);
+                Vector2 FontMeasure = _Font.MeasureString(Percent.ToString() + "%");
+                batch.DrawString(_Font, Percent.ToString() + "%", new Vector2(AbsX() + ((w - FontMeasure.X) / 2f), AbsY() + ((h - FontMeasure.Y) / 2f)), TextColor);
             }
 
 

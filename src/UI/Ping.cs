@@ -6,31 +6,31 @@ namespace BrimeRio.UI
 {
     public class Ping : Base
     {
-        Color Colo;
-        Texture2D Temp;
+        Color PingColor;
+        Texture2D Icon;
         public Ping(Base Parent = null) : base(Parent)
         {
-            Temp = ContentController.Textures["ping_icon"];
-            Colo = Color.Red;
+            Icon = ContentController.Textures["ping_icon"];
+            PingColor = Color.Red;
         }
-        public void RecievePing(int Pig)
+        public void RecievePing(int PingTime)
         {
-            if (Pig > 180)
+            if (PingTime > 180)
             {
-                Colo = Color.Red;
+                PingColor = Color.Red;
             }
-            else if (Pig <= 180 && Pig > 80)
+            else if (PingTime <= 180 && PingTime > 80)
             {
-                Colo = Color.Orange;
+                PingColor = Color.Orange;
             }
-            else if (Pig <= 80 && Pig >= 0)
+            else if (PingTime <= 80 && PingTime >= 0)
             {
-                Colo = Color.Green;
+                PingColor = Color.Green;
             }
         }
         public override void Render(SpriteBatch batch)
         {
-            batch.Draw(Temp, new Rectangle(AbsX(), AbsY(), Temp.Width, Temp.Height), Colo);
+            batch.Draw(Icon, new Rectangle(AbsX(), AbsY(), Icon.Width, Icon.Height), PingColor);
         }
 
     }

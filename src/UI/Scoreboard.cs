@@ -9,11 +9,11 @@ namespace BrimeRio.UI
 {
     public class Scoreboard : Base
     {
-        public Image[] WinAv;
-        public Image[] PlyHolder = new Image[5];
-        public Image Curr;
-        public Image Holder;
-        public Texture2D HolderScr;
+        public Image[] Avatars;
+        public Image[] AvatarHolders = new Image[5];
+        public Image HoveredAvatar;
+        public Image HoveredHolder;
+        public Texture2D ScoreTexture;
         public Canvas Background;
         Color UICOLOR = Color.White;
 
@@ -32,35 +32,35 @@ namespace BrimeRio.UI
             Background = new Canvas();
             Background.SetPos(0, 0);
             Background.SetSize(Global_Core.ScrW(), Global_Core.ScrH());
-            WinAv = new Image[5];
-            HolderScr = ContentController.Textures["score_part"];
-            Curr = null;
+            Avatars = new Image[5];
+            ScoreTexture = ContentController.Textures["score_part"];
+            HoveredAvatar = null;
             Col_Win1 = new Color(255, 180, 0);
             Col_Win2 = new Color(90, 90, 90);
             Col_Win3 = new Color(205, 127, 50);
         }
 
-        public void HideScoreboard(bool Hiden)
+        public void HideScoreboard(bool Visible)
         {
-            Background.SetVisible(Hiden);
-            if (!Hiden)
+            Background.SetVisible(Visible);
+            if (!Visible)
             {
-                Curr = null;
-                Holder = null;
+                HoveredAvatar = null;
+                HoveredHolder = null;
             }
         }
 
         public void SpawnScoreboard()
         {
             ClearScoreboard();
-            for (int i = 0; i < PlyHolder.Length; i++)
+            for (int i = 0; i < AvatarHolders.Length; i++)
             {
                 Image Img = new Image(Background);
                 Img.SetTexture("avatar_holder");
                 Img.SetSize(32, 32);
                 Img.SetPos((i * 34) + 3, Global_Core.ScrH() - 34);
                 Img.SetColor(Color.Black);
-                PlyHolder[i] = Img;
+                AvatarHolders[i] = Img;
             }
 
             for (int i = 0; i < PlayerManager.Players.Count; i++)
@@ -73,29 +73,29 @@ namespace BrimeRio.UI
         {
             if (Background.IsVisible())
             {
-                for (int i = 0; i < WinAv.Length; i++)
+                for (int i = 0; i < Avatars.Length; i++)
                 {
-                    if (WinAv[i] != null)
+                    if (Avatars[i] != null)
                     {
-                        if (WinAv[i].HasMouseEntered())
+                        if (Avatars[i].HasMouseEntered())
                         {
-                            Curr = WinAv[i];
-                            Holder = PlyHolder[i];
-                            Holder.SetColor(new Color(255, 200, 0));
+                            HoveredAvatar = Avatars[i];
+                            HoveredHolder = AvatarHolders[i];
+                            HoveredHolder.SetColor(new Color(255, 200, 0));
                             
                             
-                            if (PlayerManager.GetPlayer(Curr.SteamID) != null)
+                            if (PlayerManager.GetPlayer(HoveredAvatar.SteamID) != null)
                             {
-                                float TotalWins = PlayerManager.GetPlayer(Curr.SteamID).TotalWins;
-                                float TotalLoss = PlayerManager.GetPlayer(Curr.SteamID).TotalLoss;
+                                float TotalWins = PlayerManager.GetPlayer(HoveredAvatar.SteamID).TotalWins;
+                                float TotalLoss = PlayerManager.GetPlayer(HoveredAvatar.SteamID).TotalLoss;
                             }
                             break;
                         }
-                        else if (Curr != null && !Curr.HasMouseEntered())
+                        else if (HoveredAvatar != null && !HoveredAvatar.HasMouseEntered())
                         {
-                            Holder.SetColor(Color.Black);
-                            Curr = null;
-                            Holder = null;
+                            HoveredHolder.SetColor(Color.Black);
+                            HoveredAvatar = null;
+                            HoveredHolder = null;
                             break;
                         }
                     }
@@ -105,13 +105,13 @@ namespace BrimeRio.UI
 
         public override void Render(SpriteBatch batch)
         {
-            if (Curr != null)
+            if (HoveredAvatar != null)
             {
-                batch.Draw(HolderScr, new Rectangle(Curr.GetX(), Curr.GetY() - HolderScr.Height - 5, HolderScr.Width, HolderScr.Height), UICOLOR);
-                if (PlayerManager.GetPlayer(Curr.SteamID) != null)
+                batch.Draw(ScoreTexture, new Rectangle(HoveredAvatar.GetX(), HoveredAvatar.GetY() - ScoreTexture.Height - 5, ScoreTexture.Width, ScoreTexture.Height), UICOLOR);
+                if (PlayerManager.GetPlayer(HoveredAvatar.SteamID) != null)
                 {
-                    batch.DrawString(ContentController.Fonts["ButtonFont_s"], "W : " + PlayerManager.GetPlayer(Curr.SteamID).TotalWins, new Vector2(Curr.GetX() + 5, Curr.GetY() - HolderScr.Height - 1), Color.Green);
-                    batch.DrawString(ContentController.Fonts["ButtonFont_s"], "L : " + PlayerManager.GetPlayer(Curr.SteamID).TotalLoss, new Vector2(Curr.GetX() + 5, Curr.GetY() - HolderScr.Height + 9), Color.Red);
+                    batch.DrawString(ContentController.Fonts["ButtonFont_s"], "W : " + PlayerManager.GetPlayer(HoveredAvatar.SteamID).TotalWins, new Vector2(HoveredAvatar.GetX() + 5, HoveredAvatar.GetY() - ScoreTexture.Height - 1), Color.Green);
+                    batch.DrawString(ContentController.Fonts["ButtonFont_s"], "L : " + PlayerManager.GetPlayer(HoveredAvatar.SteamID).TotalLoss, new Vector2(HoveredAvatar.GetX() + 5, HoveredAvatar.GetY() - ScoreTexture.Height + 9), Color.Red);
                 }
             }
             Background.RecursiveDraw(batch);
@@ -120,11 +120,11 @@ namespace BrimeRio.UI
 
         public void RemovePlayer(ulong ID)
         {
-            for (int i = 0; i < WinAv.Length; i++)
+            for (int i = 0; i < Avatars.Length; i++)
             {
-                if (WinAv[i] != null && WinAv[i].SteamID == ID)
+                if (Avatars[i] != null && Avatars[i].SteamID == ID)
                 {
-                    WinAv[i].Remove();
+                    Avatars[i].Remove();
                     break;
                 }
             }
@@ -133,14 +133,14 @@ namespace BrimeRio.UI
         private void AddPlayerAtPos(ulong ID, int pos)
         {
             Texture2D Avatar = CreateAvatars.GetAvatar(ID);
-            Image IAvatar = new Image(Background);
-            IAvatar.SetSize(28, 28);
-            IAvatar.SteamID = ID;
+            Image AvatarImage = new Image(Background);
+            AvatarImage.SetSize(28, 28);
+            AvatarImage.SteamID = ID;
             if (Avatar != null)
-                IAvatar.SetTexture2D(Avatar);
-            IAvatar.SetPos((pos * 34) + 5, Global_Core.ScrH() - 32);
+                AvatarImage.SetTexture2D(Avatar);
+            AvatarImage.SetPos((pos * 34) + 5, Global_Core.ScrH() - 32);
             
-            WinAv[pos] = IAvatar;
+            Avatars[pos] = AvatarImage;
         }
     }
 }

@@ -18,20 +18,20 @@ namespace BrimeRio.UI
 
         public bool CanPaste = true;
         private string TextValue = null;
-        private Action OChg = null;
-        private Action OEtr = null;
+        private Action TextChanged = null;
+        private Action EnterPressed = null;
         private bool Password = false;
 
         public event Action OnTextChange
         {
-            add { OChg += value; }
-            remove { OChg -= value; }
+            add { TextChanged += value; }
+            remove { TextChanged -= value; }
         }
 
         public event Action EnterText
         {
-            add { OEtr += value; }
-            remove { OEtr -= value; }
+            add { EnterPressed += value; }
+            remove { EnterPressed -= value; }
         }
 
         public string _Text
@@ -107,10 +107,10 @@ namespace BrimeRio.UI
                 _Text = "";
                 _Text += Clipboard.GetData(ClipboardFormat.TEXT);
             }
-            if (_Text != Before && OChg != null) OChg();
+            if (_Text != Before && TextChanged != null) TextChanged();
 
-            if (key == Keys.Enter && OEtr != null)
-                OEtr();
+            if (key == Keys.Enter && EnterPressed != null)
+                EnterPressed();
         }
 
         private char TranslateChar(Keys Key)
@@ -166,20 +166,19 @@ namespace BrimeRio.UI
 
         public override void Render(SpriteBatch batch)
         {
-            Rectangle Paint = new Rectangle(AbsX(), AbsY(), GetWidth(), GetHeight());
-            Rectangle Paintur = new Rectangle(Paint.X +1, Paint.Y +1, Paint.Width -2, Paint.Height -2);
+            Rectangle Bounds = new Rectangle(AbsX(), AbsY(), GetWidth(), GetHeight());
 
 
-            batch.Draw(_Texture, Paint, _Col);
+            batch.Draw(_Texture, Bounds, _Col);
 
 
             if (_Text != null && _Font != null)
             {
                 string Shown = Password ? new String('*', _Text.Length) : _Text;
-                Vector2 Postion = _Font.MeasureString(Shown);
+                Vector2 TextSize = _Font.MeasureString(Shown);
 
-                float XSubstract = GetWidth() - GetWidth() * 0.03f;
-                float YSubstract = GetHeight() - GetHeight() * 0.03f;
+                float MaxTextWidth = GetWidth() - GetWidth() * 0.03f;
+                float MaxTextHeight = GetHeight() - GetHeight() * 0.03f;
 
 
                 try
@@ -188,10 +187,10 @@ namespace BrimeRio.UI
                     batch.GraphicsDevice.ScissorRectangle = new Rectangle(AbsX(),AbsY(),GetWidth(), GetHeight());
                     batch.GraphicsDevice.RasterizerState = new RasterizerState() { ScissorTestEnable = true };
 
-                    if (Postion.X > XSubstract)
-                        batch.DrawString(_Font, Shown, new Vector2((AbsX() + 6) - (Postion.X - XSubstract) + 2, AbsY() + (YSubstract - Postion.Y) / 2), Color.Black);
+                    if (TextSize.X > MaxTextWidth)
+                        batch.DrawString(_Font, Shown, new Vector2((AbsX() + 6) - (TextSize.X - MaxTextWidth) + 2, AbsY() + (MaxTextHeight - TextSize.Y) / 2), Color.Black);
                     else
-                        batch.DrawString(_Font, Shown, new Vector2(AbsX() + 6, AbsY() + (YSubstract - Postion.Y) / 2), Color.Black);
+                        batch.DrawString(_Font, Shown, new Vector2(AbsX() + 6, AbsY() + (MaxTextHeight - TextSize.Y) / 2), Color.Black);
                 }catch
                 {
                 }

@@ -63,7 +63,7 @@ namespace BrimeRio.Tests
             // The pointer rests on the leaving player's avatar on the scoreboard
             F.Do(() =>
             {
-                Image avatar = ((Scoreboard)F.Elements().Find(e => e is Scoreboard)).WinAv[1];
+                Image avatar = ((Scoreboard)F.Elements().Find(e => e is Scoreboard)).Avatars[1];
                 Mouse.SetPosition(avatar.AbsX() + 10, avatar.AbsY() + 10);
                 avatar.MakeMouseEnter();
             });

@@ -333,7 +333,7 @@ namespace BrimeRio.Gamestate.FSM
                     if (lbl._Text != "")
                     {
                         GameClient.SendPacket(chat, NetDeliveryMethod.ReliableOrdered);
-                        TheChat.SetMiddle();
+                        TheChat.ScrollToNewest();
                     }
                 lbl.SetText("");
             };
