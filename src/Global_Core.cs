@@ -30,7 +30,7 @@ namespace BrimeRio
         public static Camera Cam = null;
 
         //The Seed Generator
-        public static System.Random SeedGen = new System.Random();
+        public static Random SeedGen = new Random();
         //The Limit of the map
         public static int MAPLIMIT = 500;
         // The default minigame

@@ -12,7 +12,7 @@ namespace BrimeRio
         // float Mid : Returns the linear interpolation from a to b by mu
         public static float Mid(float a, float b, double mu)
         {
-            return (float)(b - a) * (float)mu + a;
+            return (b - a) * (float)mu + a;
         }
         //Returns the point from Vec a to b at mu
         public static Vector2 VecMid(Vector2 StartVec, Vector2 EndVec, double mu)

@@ -77,14 +77,14 @@ namespace BrimeRio.Entities
                 }
                 else
                 {
-                    cl.Speed = (float)((float)Tot / 5f);
+                    cl.Speed = Tot / 5f;
                 }
                 cl.Time = Tot;
                 Global_Core.GameClient.SendPacket(cl, NetDeliveryMethod.ReliableOrdered);
             }
         }
 
-        public void GetTimer(float Time)
+        public void SyncTime(float Time)
         {
             if (Enabled)
             {

@@ -70,8 +70,7 @@ namespace BrimeRio.Gamestate
         {
             Global_Core.Rot += 0.005f;
 
-            float radians = MathHelper.Pi * 2f;
-            Global_Core.Rot = Global_Core.Rot % radians;
+            Global_Core.Rot = Global_Core.Rot % MathHelper.TwoPi;
 
             BackGroundManager.Update();
 

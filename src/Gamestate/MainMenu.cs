@@ -36,7 +36,7 @@ namespace BrimeRio.Gamestate
 
         public float Fad = 1f;
 
-        public Microsoft.Xna.Framework.GameTime gameTime;
+        public GameTime gameTime;
         private Timer Tim;
 
         private Texture2D FadText;
@@ -98,7 +98,7 @@ namespace BrimeRio.Gamestate
                     VER.SetColor(Color.Red);
                     VER.SizeToContents();
                     VER.SetPos((Global_Core.ScrW() - VER.GetWidth()) / 2 + 6, 370);
-                    Timer.Simple(1f, Clera);
+                    Timer.Simple(1f, ResetConnectLabel);
                 }
             };
 
@@ -147,7 +147,7 @@ namespace BrimeRio.Gamestate
             };
         }
 
-        public void Clera()
+        public void ResetConnectLabel()
         {
             VER.SetText("-= Connect to a Server! =-");
             VER.SetColor(Color.Black);
@@ -163,12 +163,71 @@ namespace BrimeRio.Gamestate
 
         public void PrintMenu()
         {
+            var playButton = new Button(null);
+            playButton.SetImage("Button_White", Color.Black);
+            playButton.SetSize(425, 40);
+            playButton.SetBangSound("button1");
+            playButton.SetSlide(new Vector2((Global_Core.ScrW() - 425) / 2, 1000), new Vector2((Global_Core.ScrW() - 425) / 2, 350), Vector2.Zero, Vector2.Zero, 0.6f);
+            playButton.SetLabel("Play Multiplayer!", "ButtonFont", Color.Black);
+            playButton.MouseEnter += delegate(Base sender)
+            {
+                ((Button)sender).SetImage("Button_White", Color.Red);
+                G.sndMgr.PlaySound("blip1", false, 0.15f);
+            };
+            playButton.MouseLeave += delegate(Base sender) { ((Button)sender).SetImage("Button_White", Color.Black); };
+            playButton.Pressed += delegate(Button sender, MouseButtons button) { sender.SetImage("Button_White", Color.Green); };
+            playButton.Released += delegate(Button sender, MouseButtons button)
+            {
+                sender.SetImage("Button_White", Color.Red);
+                G.guiMgr.Root.Clear();
+                PrintConnect();
+            };
+            var optionsButton = new Button(null);
+            optionsButton.SetImage("Button_White_small", Color.Black);
+            optionsButton.SetSize(212, 40);
+            optionsButton.SetBangSound("button2");
+            optionsButton.SetSlide(new Vector2(-425f, 400), new Vector2((Global_Core.ScrW() - 425) / 2, 400), Vector2.Zero, Vector2.Zero, 0.8f);
+            optionsButton.SetLabel("Options", "ButtonFont", Color.Black);
+            optionsButton.MouseEnter += delegate(Base sender)
+            {
+                ((Button)sender).SetImage("Button_White_small", Color.Red);
+                G.sndMgr.PlaySound("blip1", false, 0.15f);
+            };
+            optionsButton.MouseLeave += delegate(Base sender) { ((Button)sender).SetImage("Button_White_small", Color.Black); };
+            optionsButton.Pressed += delegate(Button sender, MouseButtons button) { sender.SetImage("Button_White_small", Color.Green); };
+            optionsButton.Released += delegate(Button sender, MouseButtons button)
+            {
+                sender.SetImage("Button_White_small", Color.Red);
+                PrintOptions();
+            };
+
+            var creditsButton = new Button(null);
+            creditsButton.SetImage("Button_White_small", Color.Black);
+            creditsButton.SetSize(212, 40);
+            creditsButton.SetSlide(new Vector2(Global_Core.ScrW() + 425, 400), new Vector2(Global_Core.ScrW() / 2, 400), Vector2.Zero, Vector2.Zero, 0.8f);
+            creditsButton.SetLabel("Credits", "ButtonFont", Color.Black);
+            creditsButton.MouseEnter += delegate(Base sender)
+            {
+                ((Button)sender).SetImage("Button_White_small", Color.Red);
+                G.sndMgr.PlaySound("blip1", false, 0.15f);
+            };
+            creditsButton.MouseLeave += delegate(Base sender) { ((Button)sender).SetImage("Button_White_small", Color.Black); };
+            creditsButton.Pressed += delegate(Button sender, MouseButtons button)
+            {
+                sender.SetImage("Button_White_small", Color.Green);
+                G.stateMgr.FSMTransist<CreditMenu>();
+            };
+            creditsButton.Released += delegate(Button sender, MouseButtons button)
+            {
+                sender.SetImage("Button_White_small", Color.Red);
+            };
+
             var exitButton = new Button(null);
             exitButton.SetImage("Button_White", Color.Black);
             exitButton.SetSize(425, 40);
-            exitButton.SetBangSound("button1");
-            exitButton.SetSlide(new Vector2((Global_Core.ScrW() - 425) / 2, 1000), new Vector2((Global_Core.ScrW() - 425) / 2, 350), Vector2.Zero, Vector2.Zero, 0.6f);
-            exitButton.SetLabel("Play Multiplayer!", "ButtonFont", Color.Black);
+            exitButton.SetBangSound("button3");
+            exitButton.SetSlide(new Vector2((Global_Core.ScrW() - 425) / 2, 1000), new Vector2((Global_Core.ScrW() - 425) / 2, 500), Vector2.Zero, Vector2.Zero, 0.9f);
+            exitButton.SetLabel("Exit", "ButtonFont", Color.Black);
             exitButton.MouseEnter += delegate(Base sender)
             {
                 ((Button)sender).SetImage("Button_White", Color.Red);
@@ -177,65 +236,6 @@ namespace BrimeRio.Gamestate
             exitButton.MouseLeave += delegate(Base sender) { ((Button)sender).SetImage("Button_White", Color.Black); };
             exitButton.Pressed += delegate(Button sender, MouseButtons button) { sender.SetImage("Button_White", Color.Green); };
             exitButton.Released += delegate(Button sender, MouseButtons button)
-            {
-                sender.SetImage("Button_White", Color.Red);
-                G.guiMgr.Root.Clear();
-                PrintConnect();
-            };
-            var MulB = new Button(null);
-            MulB.SetImage("Button_White_small", Color.Black);
-            MulB.SetSize(212, 40);
-            MulB.SetBangSound("button2");
-            MulB.SetSlide(new Vector2(-425f, 400), new Vector2((Global_Core.ScrW() - 425) / 2, 400), Vector2.Zero, Vector2.Zero, 0.8f);
-            MulB.SetLabel("Options", "ButtonFont", Color.Black);
-            MulB.MouseEnter += delegate(Base sender)
-            {
-                ((Button)sender).SetImage("Button_White_small", Color.Red);
-                G.sndMgr.PlaySound("blip1", false, 0.15f);
-            };
-            MulB.MouseLeave += delegate(Base sender) { ((Button)sender).SetImage("Button_White_small", Color.Black); };
-            MulB.Pressed += delegate(Button sender, MouseButtons button) { sender.SetImage("Button_White_small", Color.Green); };
-            MulB.Released += delegate(Button sender, MouseButtons button)
-            {
-                sender.SetImage("Button_White_small", Color.Red);
-                PrintOptions();
-            };
-
-            var ExtB = new Button(null);
-            ExtB.SetImage("Button_White_small", Color.Black);
-            ExtB.SetSize(212, 40);
-            ExtB.SetSlide(new Vector2(Global_Core.ScrW() + 425, 400), new Vector2(Global_Core.ScrW() / 2, 400), Vector2.Zero, Vector2.Zero, 0.8f);
-            ExtB.SetLabel("Credits", "ButtonFont", Color.Black);
-            ExtB.MouseEnter += delegate(Base sender)
-            {
-                ((Button)sender).SetImage("Button_White_small", Color.Red);
-                G.sndMgr.PlaySound("blip1", false, 0.15f);
-            };
-            ExtB.MouseLeave += delegate(Base sender) { ((Button)sender).SetImage("Button_White_small", Color.Black); };
-            ExtB.Pressed += delegate(Button sender, MouseButtons button)
-            {
-                sender.SetImage("Button_White_small", Color.Green);
-                G.stateMgr.FSMTransist<CreditMenu>();
-            };
-            ExtB.Released += delegate(Button sender, MouseButtons button)
-            {
-                sender.SetImage("Button_White_small", Color.Red);
-            };
-
-            var exitButton2 = new Button(null);
-            exitButton2.SetImage("Button_White", Color.Black);
-            exitButton2.SetSize(425, 40);
-            exitButton2.SetBangSound("button3");
-            exitButton2.SetSlide(new Vector2((Global_Core.ScrW() - 425) / 2, 1000), new Vector2((Global_Core.ScrW() - 425) / 2, 500), Vector2.Zero, Vector2.Zero, 0.9f);
-            exitButton2.SetLabel("Exit", "ButtonFont", Color.Black);
-            exitButton2.MouseEnter += delegate(Base sender)
-            {
-                ((Button)sender).SetImage("Button_White", Color.Red);
-                G.sndMgr.PlaySound("blip1", false, 0.15f);
-            };
-            exitButton2.MouseLeave += delegate(Base sender) { ((Button)sender).SetImage("Button_White", Color.Black); };
-            exitButton2.Pressed += delegate(Button sender, MouseButtons button) { sender.SetImage("Button_White", Color.Green); };
-            exitButton2.Released += delegate(Button sender, MouseButtons button)
             {
                 sender.SetImage("Button_White", Color.Red);
                 G.Exit();

@@ -42,30 +42,30 @@ namespace BrimeRio.MiniGames
         }
         public static void ActivateGamemode(string ID)
         {
-            string IDENT = "";
-            string DESC = "";
-            string NAM = "";
-            Type MYType = typeof(BaseMinigame);
+            string author = "";
+            string title = "";
+            string id = "";
+            Type gameType = typeof(BaseMinigame);
             IEnumerable<Type> typesWithMyAttribute = (from type in AppDomain.CurrentDomain.GetAssemblies().ToList().SelectMany(s => s.GetTypes())
                                                       where type.IsDefined(typeof(MinigameList), false) 
                                                       select type);
             foreach (var types in typesWithMyAttribute)
             {
-                NAM = (string)types.GetCustomAttributesData()[0].NamedArguments[0].TypedValue.Value;
-                DESC = (string)types.GetCustomAttributesData()[0].NamedArguments[1].TypedValue.Value;
-                IDENT = (string)types.GetCustomAttributesData()[0].NamedArguments[2].TypedValue.Value;
-                if (NAM == ID)
+                id = (string)types.GetCustomAttributesData()[0].NamedArguments[0].TypedValue.Value;
+                title = (string)types.GetCustomAttributesData()[0].NamedArguments[1].TypedValue.Value;
+                author = (string)types.GetCustomAttributesData()[0].NamedArguments[2].TypedValue.Value;
+                if (id == ID)
                 {
-                    MYType = types;
+                    gameType = types;
                     break;
                 }
             }
-            BaseMinigame theObject = (BaseMinigame)Activator.CreateInstance(MYType);
-            OLDMINIGAME = NAM;
-            theObject.LocalPlayer = LocalPlay;
-            theObject.StartMinigame(NAM,DESC,IDENT);
+            BaseMinigame game = (BaseMinigame)Activator.CreateInstance(gameType);
+            OLDMINIGAME = id;
+            game.LocalPlayer = LocalPlay;
+            game.StartMinigame(id,title,author);
             PlayerManager.UpdateGlobaly(new Color(1, 171, 254));
-            CurrentMiniGame = theObject;
+            CurrentMiniGame = game;
         }
         public static void SendRandomGamemode()
         {

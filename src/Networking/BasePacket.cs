@@ -59,10 +59,10 @@ namespace BrimeRio.Networking
                         byte[] data = (byte[])value; // cast value to byte array
                         // A null array and an empty array both go out as a length of 0, and both
                         // come back as null.
-                        if (data == null) BW.Write((Int32)0);
+                        if (data == null) BW.Write(0);
                         else
                         {
-                            BW.Write((Int32)data.Length);
+                            BW.Write(data.Length);
                             BW.Write(data, 0, data.Length);
                         }    
                     }
@@ -101,7 +101,7 @@ namespace BrimeRio.Networking
             // the walk, so some properties may already be set.
             using (MemoryStream MS = new MemoryStream(data))
             {
-                BinaryReader BW = new BinaryReader(MS);
+                BinaryReader BR = new BinaryReader(MS);
 
                 // use reflection to set all variables
                 Type InterType = this.GetType();
@@ -114,10 +114,10 @@ namespace BrimeRio.Networking
                     object placeholder = P.GetValue(this, null);
                     Type underlyingType = P.PropertyType;
 
-                    if (underlyingType == typeof(byte)) P.SetValue(this, BW.ReadByte(), null);
+                    if (underlyingType == typeof(byte)) P.SetValue(this, BR.ReadByte(), null);
                     if (underlyingType == typeof(byte[]))
                     {
-                        Int32 size = BW.ReadInt32();
+                        Int32 size = BR.ReadInt32();
                         // The declared length is checked against the bytes left; with 10 bytes
                         // left, a length of 12 or a negative length throws before anything is
                         // allocated.
@@ -126,16 +126,16 @@ namespace BrimeRio.Networking
                         // A length of zero gives null, which matches how the writer sends null and
                         // empty arrays.
                         if (size == 0) P.SetValue(this, null, null);
-                        else P.SetValue(this, BW.ReadBytes(size), null);
+                        else P.SetValue(this, BR.ReadBytes(size), null);
                         
                     }
-                    if (underlyingType == typeof(int)) P.SetValue(this, BW.ReadInt32(), null);
-                    if (underlyingType == typeof(string)) P.SetValue(this, BW.ReadString(), null);
-                    if (underlyingType == typeof(bool)) P.SetValue(this, BW.ReadBoolean(), null);
-                    if (underlyingType == typeof(float)) P.SetValue(this, BW.ReadSingle(), null);
-                    if (underlyingType == typeof(double)) P.SetValue(this, BW.ReadDouble(), null);
-                    if (underlyingType == typeof(ushort)) P.SetValue(this, BW.ReadUInt16(), null);
-                    if (underlyingType == typeof(ulong)) P.SetValue(this, BW.ReadUInt64(), null);
+                    if (underlyingType == typeof(int)) P.SetValue(this, BR.ReadInt32(), null);
+                    if (underlyingType == typeof(string)) P.SetValue(this, BR.ReadString(), null);
+                    if (underlyingType == typeof(bool)) P.SetValue(this, BR.ReadBoolean(), null);
+                    if (underlyingType == typeof(float)) P.SetValue(this, BR.ReadSingle(), null);
+                    if (underlyingType == typeof(double)) P.SetValue(this, BR.ReadDouble(), null);
+                    if (underlyingType == typeof(ushort)) P.SetValue(this, BR.ReadUInt16(), null);
+                    if (underlyingType == typeof(ulong)) P.SetValue(this, BR.ReadUInt64(), null);
 
                     //GameSystems are serialisable
                     if (typeof(INetworkable).IsAssignableFrom(underlyingType))
@@ -143,12 +143,12 @@ namespace BrimeRio.Networking
                         // The INetworkable type needs a public parameterless constructor; the new
                         // instance replaces whatever the property held before.
                         INetworkable o = Activator.CreateInstance(underlyingType) as INetworkable;
-                        o.FromPacket(BW);
+                        o.FromPacket(BR);
                         P.SetValue(this, o, null);
                     }
                 }
 
-                BW.Close();
+                BR.Close();
             }
         }
     }

@@ -67,8 +67,7 @@ namespace BrimeRio.UI
 
         public void SetRotation(float Rot)
         {
-            float maxAngleInRadians = MathHelper.TwoPi;
-            Rotation = Rot % maxAngleInRadians;
+            Rotation = Rot % MathHelper.TwoPi;
         }
 
         public override void Render(SpriteBatch batch)

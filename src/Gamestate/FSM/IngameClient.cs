@@ -125,15 +125,14 @@ namespace BrimeRio.Gamestate.FSM
             if (zooming)
             {
                     var cyclestate = (float)DateTime.Now.TimeOfDay.TotalSeconds - zoomstart;
-                    double a;
-                    a = cyclestate / 0.45f;
+                    float a = cyclestate / 0.45f;
                     if ( a >= 1 ) {
                     zooming = false;
 
                     a = 1;
                     }
                     
-                    camera.SetZoom(MathHelper.SmoothStep(zoomA, zoomB, (float)a));
+                    camera.SetZoom(MathHelper.SmoothStep(zoomA, zoomB, a));
             }
             BackGroundManager.Update();
             if (GameClient != null) GameClient.Update();
@@ -230,7 +229,7 @@ namespace BrimeRio.Gamestate.FSM
                     Ply.ColorPly = Color.Green;
                     
                     if (MinigameManager.CurrentMiniGame != null) { 
-                    if (MinigameManager.CurrentMiniGame.ID != "Startup") Ply.PrintWin(true);else Ply.PrintWin(false);
+                    if (MinigameManager.CurrentMiniGame.ID != Global_Core.DEFAULT_START_MINIGAME) Ply.PrintWin(true);else Ply.PrintWin(false);
                     }
                 }
                 else
@@ -250,7 +249,7 @@ namespace BrimeRio.Gamestate.FSM
             if (obj is ClockPack)
             {
                 ClockPack cl = (obj as ClockPack);
-                MinigameManager.Clk.GetTimer(cl.Time);
+                MinigameManager.Clk.SyncTime(cl.Time);
             }
         
             if (obj is PlayerLeave)

@@ -19,23 +19,23 @@ namespace BrimeRio.Gamestate.FSM
         public float Time = 0f;
         public Server svrHost;
         public Dictionary<Connection<GamePackets>, UInt64> PlayerConn;
-        public Timer TIM;
+        public Timer TickTimer;
         
-        public Timer Clck;
-        public Timer Synk;
+        public Timer ClockTimer;
+        public Timer SeedTimer;
 
         public override void OnActivate()
         {
             base.OnActivate();
             Global_Core.IsHosting = true;
-            TIM = Timer.Create(-1, 1f, SendTick);
-            Synk = Timer.Create(-1, 3f, SendSynk);
+            TickTimer = Timer.Create(-1, 1f, SendTick);
+            SeedTimer = Timer.Create(-1, 3f, SendSeed);
 
             Timer.Simple(2f, StartGames);
 
             Global_Core.GameServer = svrHost;
         }
-        public void SendSynk() {
+        public void SendSeed() {
 
             SyncSeed packet = new SyncSeed();
             packet.SEED = Global_Core.SEED;
@@ -51,9 +51,9 @@ namespace BrimeRio.Gamestate.FSM
             {
                 ClockPack c = (packet as ClockPack);
                 Time = c.Time;
-                if (Clck != null)
-                    Clck.Stop();
-                Clck = Timer.Create(-1, c.Speed, SendTime);
+                if (ClockTimer != null)
+                    ClockTimer.Stop();
+                ClockTimer = Timer.Create(-1, c.Speed, SendTime);
             }
             if (packet is SetTimer) {
                 SetTimer c = (packet as SetTimer);
@@ -76,7 +76,7 @@ namespace BrimeRio.Gamestate.FSM
             if (Time > 0) {
                 Time -= 1;
             } else {
-                Clck.Stop();
+                ClockTimer.Stop();
                 Time = 0;
             }
         }

@@ -254,7 +254,7 @@ namespace BrimeRio.Gamestate.FSM
             {
                 var chat = (obj as ChatPackage);
                 if (TheChat != null)
-                    TheChat.AddChat(chat.Chat, new Color((int)chat.R, (int)chat.G, (int)chat.B));
+                    TheChat.AddChat(chat.Chat, new Color(chat.R, chat.G, chat.B));
             }
 
             if (obj is PingPacket)

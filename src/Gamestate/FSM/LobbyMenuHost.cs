@@ -9,6 +9,8 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
+using Lidgren.Network;
+
 namespace BrimeRio.Gamestate.FSM
 {
     public class LobbyMenuHost : LobbyMenuClient
@@ -79,7 +81,7 @@ namespace BrimeRio.Gamestate.FSM
             for (int i = 0; i < Players.Length; i++)
             {
                 if (Players[i] != null)
-                    conn.SendPacket(new PlayerJoin() { ID = Players[i].ID, Ready=Players[i].IsReady }, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                    conn.SendPacket(new PlayerJoin() { ID = Players[i].ID, Ready=Players[i].IsReady }, NetDeliveryMethod.ReliableOrdered);
             }
 
         }
@@ -95,10 +97,10 @@ namespace BrimeRio.Gamestate.FSM
                 icst.B = 0;
                 PlayerLeave pl = new PlayerLeave() {  ID = PlayerConn[conn] };
                 PlayerConn.Remove(conn);
-                foreach (var playerID in PlayerConn.Keys)
+                foreach (var peer in PlayerConn.Keys)
                 {
-                    playerID.SendPacket(pl, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
-                    playerID.SendPacket(icst, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                    peer.SendPacket(pl, NetDeliveryMethod.ReliableOrdered);
+                    peer.SendPacket(icst, NetDeliveryMethod.ReliableOrdered);
                 }
             }
         }
@@ -130,19 +132,19 @@ namespace BrimeRio.Gamestate.FSM
                 PlayerConn.Add(conn, pl.ID);
                 if (pl.ID == SteamStart.SteamID)
                     Hoster = conn;
-                foreach (var playerID in PlayerConn.Keys)
-                    playerID.SendPacket(packet, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                foreach (var peer in PlayerConn.Keys)
+                    peer.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
             }
             if(packet is SyncSeed)
             {
-                foreach (var playerID in PlayerConn.Keys)
-                    playerID.SendPacket(packet, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                foreach (var peer in PlayerConn.Keys)
+                    peer.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
             }
             if (packet is ChatPackage)
             {
                 ChatPackage p = packet as ChatPackage;
-                foreach (var playerID in PlayerConn.Keys)
-                    playerID.SendPacket(packet, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                foreach (var peer in PlayerConn.Keys)
+                    peer.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
             }
             if(packet is PlayerReady)
             {
@@ -151,10 +153,10 @@ namespace BrimeRio.Gamestate.FSM
                 if (!PlayerConn.TryGetValue(conn, out senderID) || senderID != p.ID)
                     return;
                 ChatPackage cs = new ChatPackage();
-                foreach(var playerID in PlayerConn.Keys)
+                foreach(var peer in PlayerConn.Keys)
                 {
-                    if(playerID != Hoster)
-                        playerID.SendPacket(packet, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                    if(peer != Hoster)
+                        peer.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
                 }
 
 
@@ -186,8 +188,8 @@ namespace BrimeRio.Gamestate.FSM
                     cs.R = 90;
                     cs.G = 90;
                     cs.B = 90;
-                    foreach (var playerID in PlayerConn.Keys)
-                        playerID.SendPacket(cs, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                    foreach (var peer in PlayerConn.Keys)
+                        peer.SendPacket(cs, NetDeliveryMethod.ReliableOrdered);
                     CountDown.Stop();
                     WasRunning = false;
 
@@ -206,9 +208,9 @@ namespace BrimeRio.Gamestate.FSM
                 cs.G = 155;
                 cs.B = 0;
                 this.Max--;
-                foreach (var playerID in PlayerConn.Keys)
+                foreach (var peer in PlayerConn.Keys)
                 {
-                    playerID.SendPacket(cs , Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                    peer.SendPacket(cs , NetDeliveryMethod.ReliableOrdered);
                 }
             }
             else if (Max <= 0)
@@ -237,12 +239,12 @@ namespace BrimeRio.Gamestate.FSM
                 conn.OnDisconnect += (Msg) => host.PlayerOnDisconnect(conn, Msg);
                 conn.OnPacket += (packet) => host.PlayerOnPacket(conn, packet);
             }
-            foreach (var playerID in PlayerConn.Keys)
+            foreach (var peer in PlayerConn.Keys)
             {
-                foreach (var plID in PlayerConn.Keys)
+                foreach (var target in PlayerConn.Keys)
                 {
                     LaunchGame lunch = new LaunchGame();
-                    plID.SendPacket(lunch, Lidgren.Network.NetDeliveryMethod.ReliableOrdered);
+                    target.SendPacket(lunch, NetDeliveryMethod.ReliableOrdered);
                 }
             }
             svrHost.OnConnect -= svrHost_OnConnect;
@@ -265,14 +267,14 @@ namespace BrimeRio.Gamestate.FSM
         }
         public void SendPing()
         {
-            foreach (var playerID in PlayerConn.Keys)
+            foreach (var peer in PlayerConn.Keys)
             {
-                foreach (var plID in PlayerConn.Keys)
+                foreach (var target in PlayerConn.Keys)
                 {
                     PingPacket pn = new PingPacket();
-                    pn.ID = PlayerConn[playerID];
-                    pn.Ms = (byte)MathHelper.Clamp((int)Math.Round((playerID.GetAverageRoundtripTime() * 1000.0f), 0), 0, 255);
-                    plID.SendPacket(pn, Lidgren.Network.NetDeliveryMethod.Unreliable);
+                    pn.ID = PlayerConn[peer];
+                    pn.Ms = (byte)MathHelper.Clamp((int)Math.Round((peer.GetAverageRoundtripTime() * 1000.0f), 0), 0, 255);
+                    target.SendPacket(pn, NetDeliveryMethod.Unreliable);
                 }
             }
         }

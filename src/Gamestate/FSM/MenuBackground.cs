@@ -82,7 +82,7 @@ namespace BrimeRio.Gamestate.FSM
             10,
             20,
             false,
-            BlendState.Additive), ContentController.Particles["fire_particle"], new Vector2((float)((Global_Core.ScrW() + 74) / 2), 44f), 1.0f, false, false, "");
+            BlendState.Additive), ContentController.Particles["fire_particle"], new Vector2((Global_Core.ScrW() + 74) / 2, 44f), 1.0f, false, false, "");
             ParticleManager.AddEmiter("emiter_fire_1", new Particle.Settings(
             20,
             10,
@@ -92,7 +92,7 @@ namespace BrimeRio.Gamestate.FSM
             10,
             20,
             false,
-            BlendState.Additive), ContentController.Particles["fire_particle"], new Vector2((float)((Global_Core.ScrW() + 74) / 2), 44f), 1.0f, false, false, "");
+            BlendState.Additive), ContentController.Particles["fire_particle"], new Vector2((Global_Core.ScrW() + 74) / 2, 44f), 1.0f, false, false, "");
             Label VVERSION = new Label(Background);
             VVERSION.SetFont("ButtonFont");
             VVERSION.SetColor(Color.Black);
@@ -109,7 +109,7 @@ namespace BrimeRio.Gamestate.FSM
                 Logo.SetTexture("LOGOGAME_PT2");
                 Logo.SetSize(916, 238);
                 Logo.SetBangSound("ui_bang2");
-                Logo.SetSlide(new Vector2((float)((Global_Core.ScrW() - Logo.GetWidth()) / 2), -200f), new Vector2((float)((Global_Core.ScrW() - (916 / 2)) / 2), 80f), new Vector2(1374, 357), new Vector2(458, 119), 0.6f);
+                Logo.SetSlide(new Vector2((Global_Core.ScrW() - Logo.GetWidth()) / 2, -200f), new Vector2((Global_Core.ScrW() - (916 / 2)) / 2, 80f), new Vector2(1374, 357), new Vector2(458, 119), 0.6f);
                 Timer.Simple(1f, SpawnParticles);
             }
         }

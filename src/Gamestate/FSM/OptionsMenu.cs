@@ -52,50 +52,50 @@ namespace BrimeRio.Gamestate.FSM
             INFO1.SetPos((Global_Core.ScrW() - 425) / 2, 350);
             INFO1.SetImage("Button_White", Color.Black);
             INFO1.SetSize(425, 40); INFO1.SetLabel("Music Volume : " + G.sndMgr.MusicVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle);
-            Button btnBuy = new Button();
-            btnBuy.SetPos((Global_Core.ScrW() - 505) / 2, 352);
-            btnBuy.SetImage("Button_Ssmall", Color.Black);
-            btnBuy.SetSize(36, 36);
-            btnBuy.SetLabel("-", "ButtonFont", Color.Red, Alignment.CenterMiddle);
-            btnBuy.MouseEnter += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Red);
-            btnBuy.MouseLeave += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Black);
-            btnBuy.PressingIt += (sender) => { if (G.sndMgr.MusicVolume > 0) G.sndMgr.MusicVolume--; G.sndMgr.SaveSoundSettings(); G.sndMgr.UpdateSoundRealtime(); INFO1.SetLabel("Music Volume : " + G.sndMgr.MusicVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle);};
-            btnBuy.Pressed += (sender, button) => { sender.SetImage("Button_Ssmall", Color.Green); if (G.sndMgr.MusicVolume > 0) G.sndMgr.MusicVolume--; G.sndMgr.SaveSoundSettings(); G.sndMgr.UpdateSoundRealtime(); INFO1.SetLabel("Music Volume : " + G.sndMgr.MusicVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); };
-            btnBuy.Released += (sender, button) => sender.SetImage("Button_Ssmall", Color.Black);
-            Button btnSell = new Button();
-            btnSell.SetPos((Global_Core.ScrW() + 435) / 2, 352);
-            btnSell.SetImage("Button_Ssmall", Color.Black);
-            btnSell.SetSize(36, 36);
-            btnSell.SetLabel("+", "ButtonFont", Color.Green, Alignment.CenterMiddle);
-            btnSell.MouseEnter += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Red);
-            btnSell.MouseLeave += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Black);
-            btnSell.PressingIt += (sender) => { if(G.sndMgr.MusicVolume < 100) G.sndMgr.MusicVolume++; G.sndMgr.SaveSoundSettings(); G.sndMgr.UpdateSoundRealtime(); INFO1.SetLabel("Music Volume : " + G.sndMgr.MusicVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); };
-            btnSell.Pressed += (sender, button) => { sender.SetImage("Button_Ssmall", Color.Green); if (G.sndMgr.MusicVolume < 100) G.sndMgr.MusicVolume++; G.sndMgr.SaveSoundSettings(); G.sndMgr.UpdateSoundRealtime(); INFO1.SetLabel("Music Volume : " + G.sndMgr.MusicVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); };
-            btnSell.Released += (sender, button) => sender.SetImage("Button_Ssmall", Color.Black);
+            Button btnDown = new Button();
+            btnDown.SetPos((Global_Core.ScrW() - 505) / 2, 352);
+            btnDown.SetImage("Button_Ssmall", Color.Black);
+            btnDown.SetSize(36, 36);
+            btnDown.SetLabel("-", "ButtonFont", Color.Red, Alignment.CenterMiddle);
+            btnDown.MouseEnter += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Red);
+            btnDown.MouseLeave += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Black);
+            btnDown.PressingIt += (sender) => { if (G.sndMgr.MusicVolume > 0) G.sndMgr.MusicVolume--; G.sndMgr.SaveSoundSettings(); G.sndMgr.UpdateSoundRealtime(); INFO1.SetLabel("Music Volume : " + G.sndMgr.MusicVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle);};
+            btnDown.Pressed += (sender, button) => { sender.SetImage("Button_Ssmall", Color.Green); if (G.sndMgr.MusicVolume > 0) G.sndMgr.MusicVolume--; G.sndMgr.SaveSoundSettings(); G.sndMgr.UpdateSoundRealtime(); INFO1.SetLabel("Music Volume : " + G.sndMgr.MusicVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); };
+            btnDown.Released += (sender, button) => sender.SetImage("Button_Ssmall", Color.Black);
+            Button btnUp = new Button();
+            btnUp.SetPos((Global_Core.ScrW() + 435) / 2, 352);
+            btnUp.SetImage("Button_Ssmall", Color.Black);
+            btnUp.SetSize(36, 36);
+            btnUp.SetLabel("+", "ButtonFont", Color.Green, Alignment.CenterMiddle);
+            btnUp.MouseEnter += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Red);
+            btnUp.MouseLeave += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Black);
+            btnUp.PressingIt += (sender) => { if(G.sndMgr.MusicVolume < 100) G.sndMgr.MusicVolume++; G.sndMgr.SaveSoundSettings(); G.sndMgr.UpdateSoundRealtime(); INFO1.SetLabel("Music Volume : " + G.sndMgr.MusicVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); };
+            btnUp.Pressed += (sender, button) => { sender.SetImage("Button_Ssmall", Color.Green); if (G.sndMgr.MusicVolume < 100) G.sndMgr.MusicVolume++; G.sndMgr.SaveSoundSettings(); G.sndMgr.UpdateSoundRealtime(); INFO1.SetLabel("Music Volume : " + G.sndMgr.MusicVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); };
+            btnUp.Released += (sender, button) => sender.SetImage("Button_Ssmall", Color.Black);
             INFO2 = new Button();
             INFO2.SetPos((Global_Core.ScrW() - 425) / 2, 400);
             INFO2.SetImage("Button_White", Color.Black);
             INFO2.SetSize(425, 40); INFO2.SetLabel("SoundEffects Volume : " + G.sndMgr.GameVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle);
-            btnBuy = new Button();
-            btnBuy.SetPos((Global_Core.ScrW() - 505) / 2, 402);
-            btnBuy.SetImage("Button_Ssmall", Color.Black);
-            btnBuy.SetSize(36, 36);
-            btnBuy.SetLabel("-", "ButtonFont", Color.Red, Alignment.CenterMiddle);
-            btnBuy.MouseEnter += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Red);
-            btnBuy.MouseLeave += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Black);
-            btnBuy.PressingIt += (sender) => { if (G.sndMgr.GameVolume > 0) G.sndMgr.GameVolume--; G.sndMgr.SaveSoundSettings(); INFO2.SetLabel("SoundEffects Volume : " + G.sndMgr.GameVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); };
-            btnBuy.Pressed += (sender, button) => { if (G.sndMgr.GameVolume > 0) G.sndMgr.GameVolume--; G.sndMgr.SaveSoundSettings(); INFO2.SetLabel("SoundEffects Volume : " + G.sndMgr.GameVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); sender.SetImage("Button_Ssmall", Color.Green); };
-            btnBuy.Released += (sender, button) => sender.SetImage("Button_Ssmall", Color.Black);
-            btnSell = new Button();
-            btnSell.SetPos((Global_Core.ScrW() + 435) / 2, 402);
-            btnSell.SetImage("Button_Ssmall", Color.Black);
-            btnSell.SetSize(36, 36);
-            btnSell.SetLabel("+", "ButtonFont", Color.Green, Alignment.CenterMiddle);
-            btnSell.MouseEnter += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Red);
-            btnSell.MouseLeave += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Black);
-            btnSell.PressingIt += (sender) => { if (G.sndMgr.GameVolume < 100) G.sndMgr.GameVolume++; G.sndMgr.SaveSoundSettings(); INFO2.SetLabel("SoundEffects Volume : " + G.sndMgr.GameVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); };
-            btnSell.Pressed += (sender, button) => { if (G.sndMgr.GameVolume < 100) G.sndMgr.GameVolume++; G.sndMgr.SaveSoundSettings(); INFO2.SetLabel("SoundEffects Volume : " + G.sndMgr.GameVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); sender.SetImage("Button_Ssmall", Color.Green); };
-            btnSell.Released += (sender, button) => sender.SetImage("Button_Ssmall", Color.Black);
+            btnDown = new Button();
+            btnDown.SetPos((Global_Core.ScrW() - 505) / 2, 402);
+            btnDown.SetImage("Button_Ssmall", Color.Black);
+            btnDown.SetSize(36, 36);
+            btnDown.SetLabel("-", "ButtonFont", Color.Red, Alignment.CenterMiddle);
+            btnDown.MouseEnter += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Red);
+            btnDown.MouseLeave += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Black);
+            btnDown.PressingIt += (sender) => { if (G.sndMgr.GameVolume > 0) G.sndMgr.GameVolume--; G.sndMgr.SaveSoundSettings(); INFO2.SetLabel("SoundEffects Volume : " + G.sndMgr.GameVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); };
+            btnDown.Pressed += (sender, button) => { if (G.sndMgr.GameVolume > 0) G.sndMgr.GameVolume--; G.sndMgr.SaveSoundSettings(); INFO2.SetLabel("SoundEffects Volume : " + G.sndMgr.GameVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); sender.SetImage("Button_Ssmall", Color.Green); };
+            btnDown.Released += (sender, button) => sender.SetImage("Button_Ssmall", Color.Black);
+            btnUp = new Button();
+            btnUp.SetPos((Global_Core.ScrW() + 435) / 2, 402);
+            btnUp.SetImage("Button_Ssmall", Color.Black);
+            btnUp.SetSize(36, 36);
+            btnUp.SetLabel("+", "ButtonFont", Color.Green, Alignment.CenterMiddle);
+            btnUp.MouseEnter += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Red);
+            btnUp.MouseLeave += (sender) => ((Button)sender).SetImage("Button_Ssmall", Color.Black);
+            btnUp.PressingIt += (sender) => { if (G.sndMgr.GameVolume < 100) G.sndMgr.GameVolume++; G.sndMgr.SaveSoundSettings(); INFO2.SetLabel("SoundEffects Volume : " + G.sndMgr.GameVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); };
+            btnUp.Pressed += (sender, button) => { if (G.sndMgr.GameVolume < 100) G.sndMgr.GameVolume++; G.sndMgr.SaveSoundSettings(); INFO2.SetLabel("SoundEffects Volume : " + G.sndMgr.GameVolume, "ButtonFont", Color.Black, Alignment.CenterMiddle); sender.SetImage("Button_Ssmall", Color.Green); };
+            btnUp.Released += (sender, button) => sender.SetImage("Button_Ssmall", Color.Black);
             Button btnClose = new Button();
             btnClose.SetPos((Global_Core.ScrW() - 425) / 2, 500);
             btnClose.SetImage("Button_White", Color.Black);
@@ -209,40 +209,40 @@ namespace BrimeRio.Gamestate.FSM
         public void ShowMainOptionMenu()
         {
             G.guiMgr.Root.Clear();
-            Button btnBuy = new Button();
-            btnBuy.SetPos((Global_Core.ScrW() - 425) / 2, 350);
-            btnBuy.SetImage("Button_White", Color.Black);
-            btnBuy.SetSize(425, 40);
-            btnBuy.SetLabel("Graphic Options", "ButtonFont", Color.Black, Alignment.CenterMiddle);
-            btnBuy.MouseEnter += (sender) =>
+            Button btnGraphic = new Button();
+            btnGraphic.SetPos((Global_Core.ScrW() - 425) / 2, 350);
+            btnGraphic.SetImage("Button_White", Color.Black);
+            btnGraphic.SetSize(425, 40);
+            btnGraphic.SetLabel("Graphic Options", "ButtonFont", Color.Black, Alignment.CenterMiddle);
+            btnGraphic.MouseEnter += (sender) =>
             {
                 ((Button)sender).SetImage("Button_White", Color.Red);
                 G.sndMgr.PlaySound("blip1", false, 0.15f);
             };
-            btnBuy.MouseLeave += (sender) => ((Button)sender).SetImage("Button_White", Color.Black);
-            btnBuy.Pressed += (sender, button) =>
+            btnGraphic.MouseLeave += (sender) => ((Button)sender).SetImage("Button_White", Color.Black);
+            btnGraphic.Pressed += (sender, button) =>
             {
                 sender.SetImage("Button_White", Color.Green);
                 ShowGraphicMenu();
             };
-            btnBuy.Released += (sender, button) => sender.SetImage("button_hud_hover", Color.Black);
-            Button btnSell = new Button();
-            btnSell.SetPos((Global_Core.ScrW() - 425) / 2, 400);
-            btnSell.SetImage("Button_White", Color.Black);
-            btnSell.SetSize(425, 40);
-            btnSell.SetLabel("Volume Options", "ButtonFont", Color.Black, Alignment.CenterMiddle);
-            btnSell.MouseEnter += (sender) =>
+            btnGraphic.Released += (sender, button) => sender.SetImage("button_hud_hover", Color.Black);
+            Button btnVolume = new Button();
+            btnVolume.SetPos((Global_Core.ScrW() - 425) / 2, 400);
+            btnVolume.SetImage("Button_White", Color.Black);
+            btnVolume.SetSize(425, 40);
+            btnVolume.SetLabel("Volume Options", "ButtonFont", Color.Black, Alignment.CenterMiddle);
+            btnVolume.MouseEnter += (sender) =>
             {
                 ((Button)sender).SetImage("Button_White", Color.Red);
                 G.sndMgr.PlaySound("blip1", false, 0.15f);
             };
-            btnSell.MouseLeave += (sender) => ((Button)sender).SetImage("Button_White", Color.Black);
-            btnSell.Pressed += (sender, button) =>
+            btnVolume.MouseLeave += (sender) => ((Button)sender).SetImage("Button_White", Color.Black);
+            btnVolume.Pressed += (sender, button) =>
             {
                 sender.SetImage("Button_White", Color.Green);
                 ShowSoundMenu();
             };
-            btnSell.Released += (sender, button) => sender.SetImage("Button_White", Color.Black);
+            btnVolume.Released += (sender, button) => sender.SetImage("Button_White", Color.Black);
             Button btnClose = new Button();
             btnClose.SetPos((Global_Core.ScrW() - 425) / 2, 500);
             btnClose.SetImage("Button_White", Color.Black);
