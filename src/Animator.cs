@@ -7,42 +7,42 @@ namespace BrimeRio
     public class Animator
     {
         private Texture2DGif Anim;
-        // ObjectName and the Max - Delay - StartPos - Loop//
-        private int Max;
+        // ObjectName and the LastFrame - Delay - StartPos - Loop//
+        private int LastFrame;
         private int StartPos;
         private bool Repeat;
 
         public string Name;
 
         // Timer//
-        private Timer Tim;
+        private Timer FrameTimer;
 
-        private int Id;
+        private int Frame;
 
         public Animator(string Am, float Delay, int Mx, int Start, bool Loop, bool Auto)
         {
             Anim = ContentController.Gifs[Am];
-            Max = Mx;
+            LastFrame = Mx;
             Name = Am;
             Repeat = Loop;
             StartPos = Start;
-            Id = StartPos;
+            Frame = StartPos;
             if(Auto)
-                Tim = Timer.Create(-1, Delay, NextFrame);
+                FrameTimer = Timer.Create(-1, Delay, NextFrame);
         }
 
         public void NextFrame()
         {
-            if (Id < Max)
+            if (Frame < LastFrame)
             {
-                Id++;
+                Frame++;
             }
             else
             {
                 if(Repeat)
-                    Id = 0;
-                else if (Tim != null)
-                    Tim.Stop();
+                    Frame = 0;
+                else if (FrameTimer != null)
+                    FrameTimer.Stop();
                 
             }
         }
@@ -64,7 +64,7 @@ namespace BrimeRio
 
         public Texture2D Draw()
         {
-            return Anim[Id];
+            return Anim[Frame];
         }
     }
 }

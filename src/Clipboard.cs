@@ -41,7 +41,7 @@ namespace BrimeRio
                 var ptr = Marshal.StringToHGlobalUni((string)Data);
 
                 OpenClipboard(GetOpenClipboardWindow());
-                SetClipboardData(13, ptr);
+                SetClipboardData((uint)ClipboardFormat.TEXT, ptr);
                 CloseClipboard();
             }
         }
@@ -51,7 +51,7 @@ namespace BrimeRio
             {
                 OpenClipboard(GetOpenClipboardWindow());
 
-                var data = GetClipboardData(13);
+                var data = GetClipboardData((uint)ClipboardFormat.TEXT);
                 var text = Marshal.PtrToStringUni(GlobalLock(data));
                 GlobalUnlock(data);
 

@@ -31,12 +31,12 @@ namespace BrimeRio
         public GraphicsDeviceManager graphics;
         public SpriteBatch spriteBatch;
         /// <summary>
-        /// TickTock accumulates seconds and Tock counts frames, and together they produce CurrFps
+        /// FpsSeconds accumulates seconds and FpsFrames counts frames, and together they produce CurrFps
         /// about once per second.
         /// </summary>
-        public float TickTock  = 0;
-        public float Tock      = 0;
-        public float CurrFps   = 0;
+        public float FpsSeconds = 0;
+        public float FpsFrames  = 0;
+        public float CurrFps    = 0;
 
         #region Properties
         /// <summary>
@@ -143,15 +143,15 @@ namespace BrimeRio
             // The counters advance only while ShowFps is on. If it is switched off partway through
             // a second, the partial counts wait until it is turned back on.
             if(stateMgr.Get<Gamestate.FSM.Options>().ShowFps) {
-                TickTock += (float)gameTime.ElapsedGameTime.TotalSeconds;
-                Tock++;
+                FpsSeconds += (float)gameTime.ElapsedGameTime.TotalSeconds;
+                FpsFrames++;
 
                 // For example, 61 frames over 1.0167 seconds give 61 / 1.0167 ≈ 60. Because the
                 // check is strictly greater than 1, a window of exactly one second keeps counting.
-                if (TickTock > 1) {
-                    CurrFps = (float)Math.Round((Tock / TickTock), 0);
-                    Tock = 0;
-                    TickTock = 0;
+                if (FpsSeconds > 1) {
+                    CurrFps = (float)Math.Round((FpsFrames / FpsSeconds), 0);
+                    FpsFrames = 0;
+                    FpsSeconds = 0;
                 }
             }
             

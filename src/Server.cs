@@ -19,14 +19,14 @@ namespace BrimeRio
 
         private Dictionary<NetConnection, Connection<GamePackets>> dctConnections;
 
-        private Action<Connection<GamePackets>> OConn = null;
+        private Action<Connection<GamePackets>> ConnectHandlers = null;
 
         private bool open = false;
 
         public event Action<Connection<GamePackets>> OnConnect
         {
-            add { OConn += value; }
-            remove { OConn -= value; }
+            add { ConnectHandlers += value; }
+            remove { ConnectHandlers -= value; }
         }
         public bool IsOpen
         {
@@ -78,16 +78,16 @@ namespace BrimeRio
                     case NetIncomingMessageType.VerboseDebugMessage: { Debug.WriteLine(msgIn.ReadString()); break; }
                     case NetIncomingMessageType.StatusChanged:
                         {
-                            NetConnectionStatus Stm = (NetConnectionStatus)msgIn.ReadByte();
+                            NetConnectionStatus Status = (NetConnectionStatus)msgIn.ReadByte();
 
-                            if (Stm == NetConnectionStatus.Connected)
+                            if (Status == NetConnectionStatus.Connected)
                             {
                                 if (IsOpen)
                                 {
                                     Connection<GamePackets> conn = new Connection<GamePackets>(msgIn.SenderConnection, server);
                                     conn.pMgr = GameCore.Core.pkMgr; 
                                     dctConnections.Add(msgIn.SenderConnection, conn);
-                                    if (OConn != null) OConn(conn);
+                                    if (ConnectHandlers != null) ConnectHandlers(conn);
                                 }
                                 else
                                 {
@@ -95,9 +95,9 @@ namespace BrimeRio
                                 }
                             }
                             if (dctConnections.ContainsKey(msgIn.SenderConnection))
-                                dctConnections[msgIn.SenderConnection].HandleStatus(Stm, msgIn);
+                                dctConnections[msgIn.SenderConnection].HandleStatus(Status, msgIn);
 
-                            if (Stm == NetConnectionStatus.Disconnected)
+                            if (Status == NetConnectionStatus.Disconnected)
                                 dctConnections.Remove(msgIn.SenderConnection);
 
                             break;

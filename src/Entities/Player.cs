@@ -28,7 +28,7 @@ namespace BrimeRio.Entities
         public float TotalWins;
         public float TotalLoss;
         public bool CanMove;
-        public EBase oldColission;
+        public EBase LastCollided;
         public Color ColorPly;
         public Color AvatarCol;
         public Rectangle Collision;
@@ -46,7 +46,7 @@ namespace BrimeRio.Entities
             LIMIT = Global_Core.MAPLIMIT - 10;
             Collision = new Rectangle();
             CanMove = false;
-            oldColission = null;
+            LastCollided = null;
             PlayerData = new Hashtable();
         }
 

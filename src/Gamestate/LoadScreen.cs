@@ -35,7 +35,7 @@ namespace BrimeRio.Gamestate
 
             gameTime = new GameTime();
 
-            Timer.Simple(0.5f, new Action(LoadStart));
+            Timer.Simple(0.5f, LoadStart);
 
             Bomb = Global_Core.Temp_content.Load<Texture2D>("Materials/LOGOGAME_PT1");
             THoly = Global_Core.Temp_content.Load<Texture2D>("Materials/holy");
@@ -77,7 +77,7 @@ namespace BrimeRio.Gamestate
             if (ContentController.HasLoaded && !Changing)
             {
                 Changing = true;
-                Timer.Simple(2f, new Action(Change));
+                Timer.Simple(2f, Change);
                 G.sndMgr.PlaySoundMP3("mainmenu_music", true);
                 G.guiMgr.Root.Clear();
 
@@ -98,27 +98,27 @@ namespace BrimeRio.Gamestate
         }
 
         public bool Changing = false;
-        public int Up = 0;
-        public void UpUp()
+        public int LogoOffset = 0;
+        public void SlideLogoUp()
         {
             if (Changing)
             {
-                if (Up > -168)
+                if (LogoOffset > -168)
                 {
-                    Up -= 7;
+                    LogoOffset -= 7;
                 } else {
                     Timer.Clear();
                     G.sndMgr.PlaySound("ui_bang", false, false);
-                    Timer.Create(-1, 0.01f, new Action(AddFade));
+                    Timer.Create(-1, 0.01f, AddFade);
                     Fading = true;
-                    Up = -170;
+                    LogoOffset = -170;
                 }
             }
         }
 
         public void Change()
         {
-            Timer.Create(-1, 0.01f, new Action(UpUp));
+            Timer.Create(-1, 0.01f, SlideLogoUp);
             G.guiMgr.Root.Clear();
         }
 
@@ -147,14 +147,14 @@ namespace BrimeRio.Gamestate
             {
                 BackGroundManager.Draw(batch);
                 batch.Begin(SpriteSortMode.Immediate, BlendState.Additive);
-                batch.Draw(BLur, new Rectangle((Global_Core.ScrH() / 2) + 105, 320 + Up, BLur.Width + 200, BLur.Height + 200), null, new Color(1f, 0.2f, 0f, 0.5f), 0f, new Vector2(BLur.Width/2, BLur.Height/2), SpriteEffects.None, 0f);
-                batch.Draw(BLur, new Rectangle((Global_Core.ScrH() / 2) + 105, 320 + Up, BLur.Width * 2 + 200, BLur.Height * 2 + 200), null, new Color(1f, 0.5f, 0f, 0.5f), 0f, new Vector2(BLur.Width / 2, BLur.Height / 2), SpriteEffects.None, 0f);
-                batch.Draw(THoly, new Rectangle((Global_Core.ScrH() / 2) + 105, 320 + Up, THoly.Width + 200, THoly.Height + 200), null, new Color(1f, 0.7f, 0f, 0.5f), Global_Core.Rot, new Vector2(THoly.Width / 2, THoly.Height / 2), SpriteEffects.None, 0f);
-                batch.Draw(THoly, new Rectangle((Global_Core.ScrH() / 2) + 105, 320 + Up, THoly.Width + 250, THoly.Height + 250), null, new Color(1f, 0.7f, 0f, 0.5f), -Global_Core.Rot, new Vector2(THoly.Width / 2, THoly.Height / 2), SpriteEffects.None, 0f);
+                batch.Draw(BLur, new Rectangle((Global_Core.ScrH() / 2) + 105, 320 + LogoOffset, BLur.Width + 200, BLur.Height + 200), null, new Color(1f, 0.2f, 0f, 0.5f), 0f, new Vector2(BLur.Width/2, BLur.Height/2), SpriteEffects.None, 0f);
+                batch.Draw(BLur, new Rectangle((Global_Core.ScrH() / 2) + 105, 320 + LogoOffset, BLur.Width * 2 + 200, BLur.Height * 2 + 200), null, new Color(1f, 0.5f, 0f, 0.5f), 0f, new Vector2(BLur.Width / 2, BLur.Height / 2), SpriteEffects.None, 0f);
+                batch.Draw(THoly, new Rectangle((Global_Core.ScrH() / 2) + 105, 320 + LogoOffset, THoly.Width + 200, THoly.Height + 200), null, new Color(1f, 0.7f, 0f, 0.5f), Global_Core.Rot, new Vector2(THoly.Width / 2, THoly.Height / 2), SpriteEffects.None, 0f);
+                batch.Draw(THoly, new Rectangle((Global_Core.ScrH() / 2) + 105, 320 + LogoOffset, THoly.Width + 250, THoly.Height + 250), null, new Color(1f, 0.7f, 0f, 0.5f), -Global_Core.Rot, new Vector2(THoly.Width / 2, THoly.Height / 2), SpriteEffects.None, 0f);
                 batch.End();
 
                 batch.Begin();
-                batch.Draw(Bomb, new Rectangle((Global_Core.ScrW() - Bomb.Width) / 2, (Global_Core.ScrH() - Bomb.Height) / 2 + Up, Bomb.Width, Bomb.Height), Color.White);
+                batch.Draw(Bomb, new Rectangle((Global_Core.ScrW() - Bomb.Width) / 2, (Global_Core.ScrH() - Bomb.Height) / 2 + LogoOffset, Bomb.Width, Bomb.Height), Color.White);
                 batch.End();
 
                 if (Fading)

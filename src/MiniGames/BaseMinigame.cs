@@ -190,7 +190,7 @@ namespace BrimeRio.MiniGames
              Mus ="exp_game_win_" + rn.Next(1,4);
             }
             GameCore.Core.sndMgr.PlaySound(Mus ,false, 0.7f, true);
-            Timer.Simple(GameCore.Core.sndMgr.GetTime(Mus), new Action(TransitSound));
+            Timer.Simple(GameCore.Core.sndMgr.GetTime(Mus), TransitSound);
         }
         public virtual void SpawnTitle()
         {
@@ -209,7 +209,7 @@ namespace BrimeRio.MiniGames
             Creator.SizeToContents();
             Creator.SetSlide(new Vector2(-600, 80), new Vector2((Global_Core.ScrW() - Creator.GetWidth()) / 2, 80), Vector2.Zero, Vector2.Zero, 0.5);
 
-            Timer.Simple(2, new Action(MoveTitle));
+            Timer.Simple(2, MoveTitle);
         }
 
         public virtual void MoveTitle()
@@ -220,7 +220,7 @@ namespace BrimeRio.MiniGames
             if (Creator != null)
             Creator.SetSlide(new Vector2((Global_Core.ScrW() - Creator.GetWidth()) / 2, 80), new Vector2(-600, 80), Vector2.Zero, Vector2.Zero, 0.5);
 
-            Timer.Simple(3, new Action(DeleteTitle));
+            Timer.Simple(3, DeleteTitle);
         }
 
         public virtual void DeleteTitle()

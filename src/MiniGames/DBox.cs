@@ -93,8 +93,8 @@ namespace BrimeRio.MiniGames
             {
                 if (pkt is CollidedWith)
                 {
-                    CollidedWith colissao = (pkt as CollidedWith);
-                    Player ply_who = PlayerManager.GetPlayer(colissao.Ply_ID);
+                    CollidedWith collision = (pkt as CollidedWith);
+                    Player ply_who = PlayerManager.GetPlayer(collision.Ply_ID);
 
                     if (!ply_who.PlayerData.ContainsKey("WinState"))
                     {

@@ -14,10 +14,10 @@ namespace BrimeRio.MiniGames
     {
         private TextEntry lbl;
 
-        private string Follow;
-        private int Last;
-        private int Res;
-        private int K = 0;
+        private string Sequence;
+        private int Step;
+        private int Answer;
+        private int Term = 0;
 
         public override void StartMinigame(string M, string Ti, string Aut, string F)
         {
@@ -41,18 +41,18 @@ namespace BrimeRio.MiniGames
                     lbl.Remove();
                 }
             };
-            Last = Global_Core.Global_Random.Next(1, 20);
+            Step = Global_Core.Global_Random.Next(1, 20);
             for (int i = 0; i < 3; i++)
             {
-                K = K + (Last);
-                Follow += K + " , ";
+                Term = Term + (Step);
+                Sequence += Term + " , ";
             }
 
-            Follow += "..?";
+            Sequence += "..?";
 
-            Res = K + Last;
+            Answer = Term + Step;
 
-            base.StartMinigame(M, Follow, Aut, "MathFont");
+            base.StartMinigame(M, Sequence, Aut, "MathFont");
             MinigameManager.Clk.StartClock(1, 4, 2);
         }
 
@@ -67,7 +67,7 @@ namespace BrimeRio.MiniGames
                 if (pkt is ChatPackage)
                 {
                     int Said;
-                    if (int.TryParse((pkt as ChatPackage).Chat, out Said) && Said == Res)
+                    if (int.TryParse((pkt as ChatPackage).Chat, out Said) && Said == Answer)
                     {
                         ApplyWinning(PlayerManager.GetPlayer((pkt as ChatPackage).ID), true);
                     }

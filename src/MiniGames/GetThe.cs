@@ -15,7 +15,7 @@ namespace BrimeRio.MiniGames
     public class GetThe : BaseMinigame
     {
         private string ID_CORRECT;
-        private List<string> Text = new List<string>();
+        private List<string> Trophies = new List<string>();
 
         private bool FoT; // Fake or True ? true
 
@@ -24,9 +24,9 @@ namespace BrimeRio.MiniGames
             string WhichTrophy = "";
 
             TeleportCenter();
-            Text.Add("ck_gold");
-            Text.Add("ck_silver");
-            Text.Add("ck_bronze");
+            Trophies.Add("ck_gold");
+            Trophies.Add("ck_silver");
+            Trophies.Add("ck_bronze");
 
             if (Global_Core.Global_Random.Next(0, 2) == 0)
             {
@@ -66,7 +66,7 @@ namespace BrimeRio.MiniGames
                 {
                     SpawnEntitie pkt = new SpawnEntitie();
                     pkt.ID = "wt_" + i;
-                    pkt.Texture = Text[i];
+                    pkt.Texture = Trophies[i];
                     pkt.Life = 1000;
                     pkt.SX = 62;
                     pkt.SY = 76;
@@ -94,14 +94,14 @@ namespace BrimeRio.MiniGames
             {
                 if (pkt is CollidedWith)
                 {
-                    CollidedWith colissao = (pkt as CollidedWith);
-                    Player ply_who = PlayerManager.GetPlayer(colissao.Ply_ID);
+                    CollidedWith collision = (pkt as CollidedWith);
+                    Player ply_who = PlayerManager.GetPlayer(collision.Ply_ID);
 
-                    if (colissao.Ent_ID.Contains("wt_"))
+                    if (collision.Ent_ID.Contains("wt_"))
                     {
                         if (!ply_who.PlayerData.ContainsKey("WinState"))
                         {
-                            if (colissao.Ent_ID == ID_CORRECT)
+                            if (collision.Ent_ID == ID_CORRECT)
                                 ApplyWinning(ply_who, FoT);
                             else
                                 ApplyWinning(ply_who, !FoT);

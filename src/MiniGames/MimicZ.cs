@@ -16,10 +16,10 @@ namespace BrimeRio.MiniGames
         public Texture2D Link;
 
         public List<int> Movement = new List<int>();
-        public List<string> Sond = new List<string>();
+        public List<string> Poses = new List<string>();
         public List<string> Sound = new List<string>();
 
-        public int IDF = 0;
+        public int ShownMove = 0;
 
         public override void StartMinigame(string M, string Ti, string Aut, string F)
         {
@@ -27,15 +27,15 @@ namespace BrimeRio.MiniGames
             MinigameManager.Clk.StartClock(6, 7, 1);
             FreezeAll(true);
             TeleportAll();
-            Sond.Add("zlink_up");
-            Sond.Add("zlink_rigth");
-            Sond.Add("zlink_down");
-            Sond.Add("zlink_left");
+            Poses.Add("zlink_up");
+            Poses.Add("zlink_rigth");
+            Poses.Add("zlink_down");
+            Poses.Add("zlink_left");
             Sound.Add("up_mg");
             Sound.Add("right_mg");
             Sound.Add("down_mg");
             Sound.Add("left_mg");
-            Link = ContentController.Entities[Sond[2]];
+            Link = ContentController.Entities[Poses[2]];
 
             int Show = Global_Core.Global_Random.Next(4, 7);
 
@@ -55,12 +55,12 @@ namespace BrimeRio.MiniGames
 
         public void ShowAnim()
         {
-            if (IDF < Movement.Count)
+            if (ShownMove < Movement.Count)
             {
-                GameCore.Core.sndMgr.PlaySound(Sound[Movement[IDF]], false, 1.0f, true);
+                GameCore.Core.sndMgr.PlaySound(Sound[Movement[ShownMove]], false, 1.0f, true);
                 Timer.Simple(1, ShowAnim);
-                Link = ContentController.Entities[Sond[Movement[IDF]]];
-                IDF++;
+                Link = ContentController.Entities[Poses[Movement[ShownMove]]];
+                ShownMove++;
             }
         }
 

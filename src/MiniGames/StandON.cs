@@ -14,8 +14,8 @@ namespace BrimeRio.MiniGames
     public class StandON : BaseMinigame
     {
         private string ID_CORRECT;
-        private List<Vector2> Pos = new List<Vector2>();
-        private List<Color> Colors = new List<Color>();
+        private List<Vector2> CratePositions = new List<Vector2>();
+        private List<Color> CrateColors = new List<Color>();
 
         public override void StartMinigame(string M, string Ti, string Aut, string F)
         {
@@ -24,10 +24,10 @@ namespace BrimeRio.MiniGames
             string WhichColor = "";
 
             TeleportCenter();
-            Pos.Add(new Vector2(W - 20, H - 20)); Colors.Add(new Color(1f, 0f, 0f));// Red
-            Pos.Add(new Vector2(-W + 20, -H + 20)); Colors.Add(new Color(0f, 1f, 0f));// Green
-            Pos.Add(new Vector2(-W + 20, H - 20)); Colors.Add(new Color(0f, 0f, 1f));// Blue
-            Pos.Add(new Vector2(W - 20, -H + 20)); Colors.Add(new Color(1, .6f, 0));// Orange
+            CratePositions.Add(new Vector2(W - 20, H - 20)); CrateColors.Add(new Color(1f, 0f, 0f));// Red
+            CratePositions.Add(new Vector2(-W + 20, -H + 20)); CrateColors.Add(new Color(0f, 1f, 0f));// Green
+            CratePositions.Add(new Vector2(-W + 20, H - 20)); CrateColors.Add(new Color(0f, 0f, 1f));// Blue
+            CratePositions.Add(new Vector2(W - 20, -H + 20)); CrateColors.Add(new Color(1, .6f, 0));// Orange
 
             int WhichLook = Global_Core.Global_Random.Next(0, 4);
             ID_CORRECT = "rt_" + WhichLook;
@@ -59,14 +59,14 @@ namespace BrimeRio.MiniGames
                     pkt.Texture = "fade_menu";
                     pkt.Life = 1000;
                     pkt.SX = 64;
-                    pkt.R = Colors[i].R / 255f;
-                    pkt.G = Colors[i].G / 255f;
-                    pkt.B = Colors[i].B / 255f;
+                    pkt.R = CrateColors[i].R / 255f;
+                    pkt.G = CrateColors[i].G / 255f;
+                    pkt.B = CrateColors[i].B / 255f;
                     pkt.SY = 64;
                     pkt.VX = 0;
                     pkt.VY = 0;
-                    pkt.X = Pos[i].X;
-                    pkt.Y = Pos[i].Y;
+                    pkt.X = CratePositions[i].X;
+                    pkt.Y = CratePositions[i].Y;
 
                     Global_Core.GameServer.SendAllPacket(pkt, NetDeliveryMethod.ReliableOrdered);
                 }
@@ -84,10 +84,10 @@ namespace BrimeRio.MiniGames
             {
                 if (pkt is CollidedWith)
                 {
-                    CollidedWith colissao = (pkt as CollidedWith);
-                    Player ply_who = PlayerManager.GetPlayer(colissao.Ply_ID);
+                    CollidedWith collision = (pkt as CollidedWith);
+                    Player ply_who = PlayerManager.GetPlayer(collision.Ply_ID);
 
-                    if (colissao.Ent_ID == ID_CORRECT)
+                    if (collision.Ent_ID == ID_CORRECT)
                     {
                         if (!ply_who.PlayerData.ContainsKey("WinState"))
                         {

@@ -5,7 +5,7 @@ namespace BrimeRio.Networking
 {
     public class Client<T>:Connection<T> where T : BasePacket
     {
-        NetClient clobj;
+        NetClient ClientPeer;
 
         public static Client<T> Connect(string ip, int port, Managers.PacketController<T> mgrPacket, string ConfigName = "SteamWare")
         {
@@ -23,14 +23,14 @@ namespace BrimeRio.Networking
 
         public Client(NetClient cl, NetConnection cn):base(cn,cl)
         {
-            clobj = cl;
+            ClientPeer = cl;
         }
 
         public void Update()
         {
             NetIncomingMessage msg;
 
-            while ((msg = clobj.ReadMessage()) != null)
+            while ((msg = ClientPeer.ReadMessage()) != null)
             {
                 switch (msg.MessageType)
                 {
@@ -54,7 +54,7 @@ namespace BrimeRio.Networking
                         break;
                 }
 
-                clobj.Recycle(msg);
+                ClientPeer.Recycle(msg);
             }
         }
     }

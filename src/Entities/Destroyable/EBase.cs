@@ -13,7 +13,7 @@ namespace BrimeRio.Entities.Destroyable
     {
         public Texture2D Texture;
         public string ID;
-        public Color Colorr;
+        public Color Tint;
         public float LIFE;
         public Vector2 Pos;
         public Vector2 Size;
@@ -40,11 +40,11 @@ namespace BrimeRio.Entities.Destroyable
         }
         public virtual void SetColor(Color C)
         {
-            Colorr = C;
+            Tint = C;
         }
         public virtual Color GetColor()
         {
-            return Colorr;
+            return Tint;
         }
         public virtual void SetPos(Vector2 Po)
         {
@@ -66,14 +66,14 @@ namespace BrimeRio.Entities.Destroyable
             {
                 for (int i = 0; i < PlayerManager.Players.Count; i++)
                 {
-                    if (PlayerManager.Players[i].oldColission != this)
+                    if (PlayerManager.Players[i].LastCollided != this)
                     {
                         if (Util.IsCollision(PlayerManager.Players[i].Collision, COLLISION))
                         {//Ent_ID is the Entity thats colliding with a player with the ID of Ply_ID
                             CollidedWith PackCC = new CollidedWith();
                             PackCC.Ent_ID = ID;
                             PackCC.Ply_ID = PlayerManager.Players[i].ID;
-                            PlayerManager.Players[i].oldColission = this;
+                            PlayerManager.Players[i].LastCollided = this;
                             Global_Core.GameClient.SendPacket(PackCC);
                         }
                     }
@@ -82,7 +82,7 @@ namespace BrimeRio.Entities.Destroyable
         }
         public virtual void Draw(SpriteBatch batch)
         {
-            batch.Draw(Texture, COLLISION, Colorr);
+            batch.Draw(Texture, COLLISION, Tint);
         }
     }
     public class Crate:EBase

@@ -18,9 +18,9 @@ namespace BrimeRio.Entities.Particles
         public bool IsCamera;
         public bool RemoveMe = false;
         public string Spec;
-        float Qunt;
+        float ParticlesLeft;
 
-        bool NoMore = false;
+        bool HasBurst = false;
         Random random = new Random();
 
         public Emiter(Particle.Settings Sett, List<Texture2D> T, Vector2 Pos, float Quant, string Nm, bool once, bool cam, string Special)
@@ -32,7 +32,7 @@ namespace BrimeRio.Entities.Particles
             Name = Nm;
             Once = once;
             IsCamera = cam;
-            Qunt = Quantity;
+            ParticlesLeft = Quantity;
             Spec = Special;
         }
         public void UpdatePos(Vector2 Po)
@@ -50,27 +50,27 @@ namespace BrimeRio.Entities.Particles
             }
             else
             {
-                if(!NoMore)
+                if(!HasBurst)
                 {
                     for (int i = 0; i < Quantity; i++)
                     {
                         ParticleList.Add(GenerateNewParticle());
                     }
-                    NoMore = true;
+                    HasBurst = true;
                 }
             }
             for (int i = 0; i < ParticleList.Count; i++)
             {
                 if (ParticleList[i].TTL < 0)
                 {
-                    if (Once) Qunt--;
+                    if (Once) ParticlesLeft--;
                     ParticleList.RemoveAt(i);
                     i--;
                     continue;
                 }
                 ParticleList[i].Update();
             }
-            if(Qunt <= 0)
+            if(ParticlesLeft <= 0)
             {
                 RemoveMe = true;
             }
@@ -94,7 +94,7 @@ namespace BrimeRio.Entities.Particles
 
             float angularVelocity = 0;
 
-            if (Settings.ShouldRotate == true)
+            if (Settings.ShouldRotate)
                 angularVelocity = 0.1f * (float)(random.NextDouble() * 2 - 1);
 
             int ttl = random.Next(Settings.LifeSpread) + Settings.Life;

@@ -200,7 +200,7 @@ namespace BrimeRio.Gamestate.FSM
             {
                 SpawnEntitie packet = (obj as SpawnEntitie);
                 EntitiesManager.CreateEntitie(new Crate(ContentController.Entities[packet.Texture], packet.ID, packet.Life, new Vector2(packet.X, packet.Y))
-                    { BouncedX = false, BounceY = false,VelX = packet.VX, Colorr = new Color(packet.R, packet.G, packet.B), VelY = packet.VY }, new Vector2(packet.SX, packet.SY));
+                    { BouncedX = false, BounceY = false,VelX = packet.VX, Tint = new Color(packet.R, packet.G, packet.B), VelY = packet.VY }, new Vector2(packet.SX, packet.SY));
             }
             if (obj is PlayerFreeze)
             {
