@@ -52,16 +52,16 @@ namespace BrimeRio.Gamestate
             }
         }
 
-        private TextEntry IpTxt;
-        private Label VER;
+        private TextEntry IpEntry;
+        private Label ConnectLabel;
 
         public void ConnectToServer()
         {
 
 
-            G.stateMgr.Get<LobbyMenuClient>().HostIP = this.IpTxt._Text;
+            G.stateMgr.Get<LobbyMenuClient>().HostIP = this.IpEntry._Text;
 
-            G.stateMgr.Get<Options>().LastServerPlayed = this.IpTxt._Text;
+            G.stateMgr.Get<Options>().LastServerPlayed = this.IpEntry._Text;
             G.stateMgr.Get<Options>().Save();
 
             G.stateMgr.FSMTransist<LobbyMenuClient>();
@@ -70,34 +70,34 @@ namespace BrimeRio.Gamestate
 
         public void PrintConnect()
         {
-            VER = new Label(null);
-            VER.SetFont("ButtonFont");
-            VER.SetColor(Color.Black);
-            VER.SetText("-= Connect to a Server! =-");
-            VER.SizeToContents();
-            VER.SetSlide(new Vector2((Global_Core.ScrW() - VER.GetWidth()) / 2 + 6, 1000), new Vector2((Global_Core.ScrW() - VER.GetWidth()) / 2 + 6, 370), Vector2.Zero, Vector2.Zero, 0.6f);
+            ConnectLabel = new Label(null);
+            ConnectLabel.SetFont("ButtonFont");
+            ConnectLabel.SetColor(Color.Black);
+            ConnectLabel.SetText("-= Connect to a Server! =-");
+            ConnectLabel.SizeToContents();
+            ConnectLabel.SetSlide(new Vector2((Global_Core.ScrW() - ConnectLabel.GetWidth()) / 2 + 6, 1000), new Vector2((Global_Core.ScrW() - ConnectLabel.GetWidth()) / 2 + 6, 370), Vector2.Zero, Vector2.Zero, 0.6f);
 
-            this.IpTxt = new TextEntry(null);
-            this.IpTxt.SetSize(425, 40);
-            this.IpTxt.SetBangSound("button1");
-            this.IpTxt._Col = Color.Black;
-            this.IpTxt.SetSlide(new Vector2((Global_Core.ScrW() - 425) / 2, 1000), new Vector2((Global_Core.ScrW() - 425) / 2, 400), Vector2.Zero, Vector2.Zero, 0.6f);
-            this.IpTxt.SetFont("ButtonFont");
-            this.IpTxt.SetText(G.stateMgr.Get<Options>().LastServerPlayed);
-            this.IpTxt.SetTexture(ContentController.GUI["Button_White"]);
-            this.IpTxt.EnterText += delegate
+            this.IpEntry = new TextEntry(null);
+            this.IpEntry.SetSize(425, 40);
+            this.IpEntry.SetBangSound("button1");
+            this.IpEntry._Col = Color.Black;
+            this.IpEntry.SetSlide(new Vector2((Global_Core.ScrW() - 425) / 2, 1000), new Vector2((Global_Core.ScrW() - 425) / 2, 400), Vector2.Zero, Vector2.Zero, 0.6f);
+            this.IpEntry.SetFont("ButtonFont");
+            this.IpEntry.SetText(G.stateMgr.Get<Options>().LastServerPlayed);
+            this.IpEntry.SetTexture(ContentController.GUI["Button_White"]);
+            this.IpEntry.EnterText += delegate
             {
-                this.IpTxt._Text = this.IpTxt._Text.ToLower();
-                if (this.IpTxt._Text != "")
+                this.IpEntry._Text = this.IpEntry._Text.ToLower();
+                if (this.IpEntry._Text != "")
                 {
                     ConnectToServer();
                 }
                 else
                 {
-                    VER.SetText("-= Invalid IP Adress =-");
-                    VER.SetColor(Color.Red);
-                    VER.SizeToContents();
-                    VER.SetPos((Global_Core.ScrW() - VER.GetWidth()) / 2 + 6, 370);
+                    ConnectLabel.SetText("-= Invalid IP Adress =-");
+                    ConnectLabel.SetColor(Color.Red);
+                    ConnectLabel.SizeToContents();
+                    ConnectLabel.SetPos((Global_Core.ScrW() - ConnectLabel.GetWidth()) / 2 + 6, 370);
                     Timer.Simple(1f, ResetConnectLabel);
                 }
             };
@@ -141,18 +141,18 @@ namespace BrimeRio.Gamestate
                 sender.SetImage("Button_White", Color.Red);
                 BHost.Remove();
                 ExtB.Remove();
-                IpTxt.Remove();
-                VER.Remove();
+                IpEntry.Remove();
+                ConnectLabel.Remove();
                 this.PrintMenu();
             };
         }
 
         public void ResetConnectLabel()
         {
-            VER.SetText("-= Connect to a Server! =-");
-            VER.SetColor(Color.Black);
-            VER.SizeToContents();
-            VER.SetPos((Global_Core.ScrW() - VER.GetWidth()) / 2 + 6, 370);
+            ConnectLabel.SetText("-= Connect to a Server! =-");
+            ConnectLabel.SetColor(Color.Black);
+            ConnectLabel.SizeToContents();
+            ConnectLabel.SetPos((Global_Core.ScrW() - ConnectLabel.GetWidth()) / 2 + 6, 370);
         }
 
         public void PrintOptions()

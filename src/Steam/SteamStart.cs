@@ -80,16 +80,16 @@ namespace BrimeRio.Steam
             }
         }
 
-        public static void RecieveMsg(FriendChatMsg_t chatMsgs)
+        public static void RecieveMsg(FriendChatMsg_t msg)
         {
             byte[] chatBytes = new byte[4096];
             EChatEntryType chatType = EChatEntryType.k_EChatEntryTypeChatMsg;
 
-            CSteamID ReceiverID = new CSteamID(chatMsgs.m_ulReceiver);
-            CSteamID SenderID = new CSteamID(chatMsgs.m_ulSender);
+            CSteamID ReceiverID = new CSteamID(msg.m_ulReceiver);
+            CSteamID SenderID = new CSteamID(msg.m_ulSender);
             string Sender = steamFriends.GetFriendPersonaName(SenderID);
 
-            int chatSize = steamFriends.GetChatMessage(chatMsgs.m_ulReceiver, (int)chatMsgs.m_iChatID, chatBytes, chatBytes.Length, ref chatType);
+            int chatSize = steamFriends.GetChatMessage(msg.m_ulReceiver, (int)msg.m_iChatID, chatBytes, chatBytes.Length, ref chatType);
             if (chatType == EChatEntryType.k_EChatEntryTypeTyping)
                 return;
             string ReceivedMessage = Encoding.UTF8.GetString(chatBytes, 0, chatSize).Replace("\0", "").ToLower();

@@ -86,9 +86,9 @@ namespace BrimeRio.Gamestate.FSM
             packet.ID = PlayerConn[conn];
            
            PlayerConn.Remove(conn);
-            foreach (Connection<GamePackets> STCON in PlayerConn.Keys)
+            foreach (Connection<GamePackets> peer in PlayerConn.Keys)
             {
-                STCON.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
+                peer.SendPacket(packet, NetDeliveryMethod.ReliableOrdered);
             }
 
             
@@ -112,14 +112,14 @@ namespace BrimeRio.Gamestate.FSM
 
         }
         public void SendTick() {
-            foreach (Connection<GamePackets> STCON in PlayerConn.Keys)
+            foreach (Connection<GamePackets> peer in PlayerConn.Keys)
             {
                 foreach (Connection<GamePackets> conn in PlayerConn.Keys)
                 {
-                    PingPacket pingack = new PingPacket();
-                    pingack.ID = PlayerConn[STCON];
-                    pingack.Ms = (byte)MathHelper.Clamp(((int)Math.Round(STCON.GetAverageRoundtripTime() * 1000, 0)), 0, 255);
-                    conn.SendPacket(pingack, NetDeliveryMethod.Unreliable);
+                    PingPacket pingPacket = new PingPacket();
+                    pingPacket.ID = PlayerConn[peer];
+                    pingPacket.Ms = (byte)MathHelper.Clamp(((int)Math.Round(peer.GetAverageRoundtripTime() * 1000, 0)), 0, 255);
+                    conn.SendPacket(pingPacket, NetDeliveryMethod.Unreliable);
 
                 }
             }

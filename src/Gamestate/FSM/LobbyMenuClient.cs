@@ -128,17 +128,17 @@ namespace BrimeRio.Gamestate.FSM
                 avatar.SetTexture2D(texture);
             avatar.SetPos(239 + (I * 68), 264);
 
-            Ping Pp = new Ping(null);
-            Pp.SetPos(283 + (I * 68), 308);
-            Pp.RecievePing(255);
+            Ping pingIcon = new Ping(null);
+            pingIcon.SetPos(283 + (I * 68), 308);
+            pingIcon.RecievePing(255);
 
-            Player PP = new Player(ID, texture);
-            PP.AvatarUI = avatar;
-            PP.IsReady = Ready;
-            PP.PingUI = Pp;
+            Player player = new Player(ID, texture);
+            player.AvatarUI = avatar;
+            player.IsReady = Ready;
+            player.PingUI = pingIcon;
             if (ID == SteamStart.SteamID)
-                PlayerManager.LocalPlayer = PP;
-            return PP;
+                PlayerManager.LocalPlayer = player;
+            return player;
         }
 
         private void RemovePlayer(int I)

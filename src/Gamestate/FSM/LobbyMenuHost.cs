@@ -22,7 +22,7 @@ namespace BrimeRio.Gamestate.FSM
         private Thread thread;
         private Timer CountDown;
         private Timer PingTimer;
-        private int Max = 3;
+        private int CountdownSeconds = 3;
         private bool WasRunning;
         #endregion
         #region Overrides
@@ -89,18 +89,18 @@ namespace BrimeRio.Gamestate.FSM
         {
             if (PlayerConn.ContainsKey(conn))
             {
-                ChatPackage icst = new ChatPackage();
-                icst.Chat = "A Player Left the game!";
-                icst.ID = 0;
-                icst.R = 255;
-                icst.G = 0;
-                icst.B = 0;
+                ChatPackage leftMessage = new ChatPackage();
+                leftMessage.Chat = "A Player Left the game!";
+                leftMessage.ID = 0;
+                leftMessage.R = 255;
+                leftMessage.G = 0;
+                leftMessage.B = 0;
                 PlayerLeave pl = new PlayerLeave() {  ID = PlayerConn[conn] };
                 PlayerConn.Remove(conn);
                 foreach (var peer in PlayerConn.Keys)
                 {
                     peer.SendPacket(pl, NetDeliveryMethod.ReliableOrdered);
-                    peer.SendPacket(icst, NetDeliveryMethod.ReliableOrdered);
+                    peer.SendPacket(leftMessage, NetDeliveryMethod.ReliableOrdered);
                 }
             }
         }
@@ -177,11 +177,11 @@ namespace BrimeRio.Gamestate.FSM
                 {
                     if (CountDown != null)
                         CountDown.Stop();
-                    CountDown = Timer.Create(-1, 1f, CountDow);
+                    CountDown = Timer.Create(-1, 1f, CountdownTick);
                     WasRunning = true;
                 } else if(WasRunning)
                 {
-                    Max = 3;
+                    CountdownSeconds = 3;
                     cs = new ChatPackage();
                     cs.Chat = "Game Start Canceled!";
                     cs.ID = 0;
@@ -197,25 +197,25 @@ namespace BrimeRio.Gamestate.FSM
                 UpdatePlayerReady();
             }
         }
-        private void CountDow()
+        private void CountdownTick()
         {
-            if (Max > 0)
+            if (CountdownSeconds > 0)
             {
                 ChatPackage cs = new ChatPackage();
-                cs.Chat = "Starting Game in " + Max + " seconds!";
+                cs.Chat = "Starting Game in " + CountdownSeconds + " seconds!";
                 cs.ID = 0;
                 cs.R = 255;
                 cs.G = 155;
                 cs.B = 0;
-                this.Max--;
+                this.CountdownSeconds--;
                 foreach (var peer in PlayerConn.Keys)
                 {
                     peer.SendPacket(cs , NetDeliveryMethod.ReliableOrdered);
                 }
             }
-            else if (Max <= 0)
+            else if (CountdownSeconds <= 0)
             {
-                Max = 3;
+                CountdownSeconds = 3;
                 CountDown.Stop();
                 SendStart();
 
@@ -243,8 +243,8 @@ namespace BrimeRio.Gamestate.FSM
             {
                 foreach (var target in PlayerConn.Keys)
                 {
-                    LaunchGame lunch = new LaunchGame();
-                    target.SendPacket(lunch, NetDeliveryMethod.ReliableOrdered);
+                    LaunchGame launch = new LaunchGame();
+                    target.SendPacket(launch, NetDeliveryMethod.ReliableOrdered);
                 }
             }
             svrHost.OnConnect -= svrHost_OnConnect;
@@ -271,10 +271,10 @@ namespace BrimeRio.Gamestate.FSM
             {
                 foreach (var target in PlayerConn.Keys)
                 {
-                    PingPacket pn = new PingPacket();
-                    pn.ID = PlayerConn[peer];
-                    pn.Ms = (byte)MathHelper.Clamp((int)Math.Round((peer.GetAverageRoundtripTime() * 1000.0f), 0), 0, 255);
-                    target.SendPacket(pn, NetDeliveryMethod.Unreliable);
+                    PingPacket pingPacket = new PingPacket();
+                    pingPacket.ID = PlayerConn[peer];
+                    pingPacket.Ms = (byte)MathHelper.Clamp((int)Math.Round((peer.GetAverageRoundtripTime() * 1000.0f), 0), 0, 255);
+                    target.SendPacket(pingPacket, NetDeliveryMethod.Unreliable);
                 }
             }
         }
