@@ -43,7 +43,7 @@ namespace BrimeRio.Tests
                 Assert.True(ContentController.HasLoaded);
                 Assert.Equal(new[] { 9, 14, 13, 4, 6, 9, 10, 7, 23, 2, 0 }, new[] { ContentController.Textures.Count, ContentController.GUI.Count, ContentController.Steam.Count, ContentController.Icons.Count, ContentController.Particles.Count, ContentController.Entities.Count, ContentController.Fonts.Count, ContentController.Sounds.Count, ContentController.MinigameSounds.Count, ContentController.Music.Count, ContentController.Shaders.Count });
                 Assert.NotNull(ContentController.Gifs["GabeN"][11]);
-                Assert.Throws<System.IndexOutOfRangeException>(() => ContentController.Gifs["GabeN"][12]);
+                Assert.Throws<IndexOutOfRangeException>(() => ContentController.Gifs["GabeN"][12]);
                 Assert.True(Global_Core.SteamConnected);
                 Assert.Equal("Tester", SteamStart.PlayerName);
                 Assert.Equal(new[] { "Play Multiplayer!", "Options", "Credits", "Exit" }, F.Texts());
@@ -150,7 +150,8 @@ namespace BrimeRio.Tests
             string opened = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             string bin = Directory.CreateDirectory(opened + ".bin").FullName;
             File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" >> " + opened + "\n");
-            File.SetUnixFileMode(Path.Combine(bin, "xdg-open"), (UnixFileMode)0x1ED);
+            File.SetUnixFileMode(Path.Combine(bin, "xdg-open"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute
+                | UnixFileMode.GroupRead | UnixFileMode.GroupExecute | UnixFileMode.OtherRead | UnixFileMode.OtherExecute);
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
             try

@@ -1,5 +1,4 @@
 using System.Reflection;
-using BrimeRio;
 using BrimeRio.Managers;
 using BrimeRio.Networking;
 using BrimeRio.Networking.Packets;
